@@ -82,11 +82,11 @@ public class F3CodeController : MonoBehaviour
     private void OnEnable()
     {
         if (!pause) F3CodeUI.SetActive(true);
-        if (!Mission.GetParameter(tag, "codeIndex", out currentID))
+        if (!Mission.GetParameter(tag, "codeIndex", ref currentID))
             currentID = Random.Range(0, code.Count);
         int charCountCurrent = 0;
         charCountPerTap = 3;
-        if (StoreItem.GetPlugin("F3CodeSpeed", out charCountCurrent)) charCountPerTap += charCountCurrent;
+        if (StoreItem.GetPlugin("F3CodeSpeed", ref charCountCurrent)) charCountPerTap += charCountCurrent;
     }
 
     private void OnDisable()

@@ -240,7 +240,7 @@ public class MatrixController : MonoBehaviour
     private void OnEnable()
     {
         /// Случайное генерирование слова
-        if (!Mission.GetParameter<string>(gameObject.tag, "keyword", out keyword))
+        if (!Mission.GetParameter<string>(gameObject.tag, "keyword", ref keyword))
         {
             // Random fallback keyword of 4 to 9 characters; the upper limit is redrawn each loop
             // pass, so shorter words come up more often.
@@ -251,6 +251,6 @@ public class MatrixController : MonoBehaviour
             }
         }
 
-        StoreItem.GetPlugin("MatrixDelay", out EnableDelay);
+        StoreItem.GetPlugin("MatrixDelay", ref EnableDelay);
     }
 }

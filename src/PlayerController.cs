@@ -89,13 +89,13 @@ public class PlayerController : MonoBehaviour
 
     private void OnEnable()
     {
-        if (!Mission.GetParameter<float>(gameObject.tag, "speed", out speed))
+        if (!Mission.GetParameter<float>(gameObject.tag, "speed", ref speed))
             speed = UnityEngine.Random.Range(1.5f, 3f);
         if (!pause)
             MazeUI.SetActive(true);
 
         // The slow button is shown only when the MazeDecl item is owned.
-        SlowP = StoreItem.GetPlugin("MazeDecl", out SlowTime);
+        SlowP = StoreItem.GetPlugin("MazeDecl", ref SlowTime);
         slowBtn.gameObject.SetActive(SlowP);
     }
 

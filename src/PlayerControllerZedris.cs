@@ -43,7 +43,7 @@ public class PlayerControllerZedris : MonoBehaviour
     {
         // If either mission parameter is missing, both are randomised, so a set length without a
         // speed is thrown away.
-        if (!Mission.GetParameter(tag, "length", out length) || !Mission.GetParameter(tag, "scrollSpeed", out scrollSpeed))
+        if (!Mission.GetParameter(tag, "length", ref length) || !Mission.GetParameter(tag, "scrollSpeed", ref scrollSpeed))
         {
             // Gives a speed between -1 and -2, which is leftward scrolling.
             scrollSpeed = UnityEngine.Random.Range(-1f, -2f);

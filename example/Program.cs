@@ -1,0 +1,108 @@
+// The host: registers the scenes, starts scene 0 as the player does, then reads one command a line
+// from standard input (see README) and runs the frames.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Console.OutputEncoding = Encoding.UTF8;
+        Scenes.Register();
+        Engine.SceneLeaving += scene => Console.Write("-- leaving scene " + scene + " --\n" + Show());
+        Engine.Boot(0);
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#")) continue;
+            try
+            {
+                if (!Run(w)) break;
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("? " + line);
+            }
+        }
+        if (Engine.QuitRequested) Console.WriteLine("-- the game has quit --");
+    }
+
+    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    /// <summary>Runs one command; false ends the run.</summary>
+    public static bool Run(string[] w)
+    {
+        switch (w[0])
+        {
+            case "frames": Engine.Frames(int.Parse(w[1])); break;
+            case "wait": Engine.Seconds(F(w[1])); break;
+            case "tap":
+                Input.BeginTouch(w.Length > 2 ? F(w[1]) : Screen.width / 2f, w.Length > 2 ? F(w[2]) : Screen.height / 2f);
+                Engine.Frame();
+                Input.Release();
+                Engine.Frame();
+                break;
+            case "touch": Input.BeginTouch(F(w[1]), F(w[2])); Engine.Frame(); break;
+            case "release": Input.Release(); Engine.Frame(); break;
+            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Frame(); break;
+            case "mouse": Input.PressMouse(0); Engine.Frame(); break;
+            case "click":
+                if (!Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 1)) Console.WriteLine("no active object named " + w[1]);
+                Engine.Frame();
+                break;
+            case "drag":
+                Joystick stick = Engine.SceneObjects().Select(g => g.GetComponent<Joystick>()).FirstOrDefault(j => j != null && j.gameObject.activeInHierarchy);
+                if (stick != null) stick.inputVector = new Vector2(F(w[1]), F(w[2]));
+                Engine.Frame();
+                break;
+            case "hit":
+                if (!Engine.Hit(Engine.Find(w[1]), Engine.Find(w[2]))) Console.WriteLine("no contact between " + w[1] + " and " + w[2]);
+                Engine.Frame();
+                break;
+            case "show": Console.Write(Show()); break;
+            case "quit": return false;
+            default: Console.WriteLine("? " + string.Join(" ", w)); break;
+        }
+        return !Engine.QuitRequested;
+    }
+
+    /// <summary>The N-th active object of that name: its Button if interactable, else its EventTrigger's
+    /// pointer-down entries, else OnMouseDown.</summary>
+    public static bool Click(string name, int n = 1)
+    {
+        GameObject go = Engine.Find(name, n);
+        if (go == null) return false;
+        Button button = go.GetComponent<Button>();
+        if (button != null && button.interactable) { button.onClick.Invoke(); return true; }
+        EventTrigger trigger = go.GetComponent<EventTrigger>();
+        if (trigger != null && trigger.Raise(EventTriggerType.PointerDown)) return true;
+        Engine.Mouse(go, "OnMouseDown");
+        return true;
+    }
+
+    /// <summary>The open window and the text of every active Text and TextMesh, and the filled bars.</summary>
+    public static string Show()
+    {
+        var sb = new StringBuilder();
+        string open = Task.instance != null ? Task.instance.Windows.Where(x => x != null && x.activeInHierarchy).Select(x => x.tag).FirstOrDefault() : null;
+        sb.AppendLine("== " + (Engine.CurrentScene == 1 ? "window: " + (open ?? "Home") : "scene " + Engine.CurrentScene) + (Task.inGame ? " (playing)" : "") + " ==");
+        foreach (GameObject go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
+        {
+            Text text = go.GetComponent<Text>();
+            if (text != null && text.enabled && text.text != "") sb.AppendLine("[" + go.name + "] " + text.text);
+            TextMesh mesh = go.GetComponent<TextMesh>();
+            if (mesh != null && mesh.text != "") sb.AppendLine("[" + go.name + "] " + mesh.text);
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.type == Image.Type.Filled) sb.AppendLine("[" + go.name + "] bar " + Mathf.RoundToInt(image.fillAmount * 100) + "%");
+        }
+        return sb.ToString();
+    }
+}

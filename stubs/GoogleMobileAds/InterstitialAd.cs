@@ -1,0 +1,39 @@
+// Stand-in for GoogleMobileAds.Api.InterstitialAd: a full-screen ad for one ad unit. It loads at
+// once; showing it closes it at once, after which it must be loaded again. ShownCount counts the
+// shows of every interstitial, for the host and tests.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class InterstitialAd
+    {
+        public static int ShownCount;
+
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        bool loaded;
+
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            loaded = true;
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            ShownCount++;
+            loaded = false;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

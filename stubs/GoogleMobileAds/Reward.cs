@@ -1,0 +1,11 @@
+// Stand-in for GoogleMobileAds.Api.Reward: what a rewarded video hands out when it is watched.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+}

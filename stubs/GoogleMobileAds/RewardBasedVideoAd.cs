@@ -1,0 +1,50 @@
+// Stand-in for GoogleMobileAds.Api.RewardBasedVideoAd: the one rewarded video. A video loads at
+// once; showing it opens it, rewards it (amount: environment variable GAME_AD_REWARD, default 10)
+// and closes it, after which it must be loaded again. ShownCount is for the host and tests.
+using System;
+using System.Globalization;
+
+namespace GoogleMobileAds.Api
+{
+    public class RewardBasedVideoAd
+    {
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        public static int ShownCount;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        bool loaded;
+
+        RewardBasedVideoAd()
+        {
+        }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+                return;
+            ShownCount++;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            string setting = Environment.GetEnvironmentVariable("GAME_AD_REWARD");
+            double amount = string.IsNullOrEmpty(setting) ? 10 : double.Parse(setting, CultureInfo.InvariantCulture);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = amount });
+            // Unloaded before Closed, so a handler that reloads on close gets a fresh video.
+            loaded = false;
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,192 @@
+// Stand-in for Unity's built-in components the scripts use: 2D physics bodies and colliders (moved by
+// velocity only; contacts come from the host), renderers, text mesh, camera, audio source and the
+// animator with its states and state machine behaviours.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public bool simulated = true;
+        public float gravityScale = 1;
+        public static float gravity = -9.81f;
+
+        internal void Step(float dt)
+        {
+            velocity = new Vector2(velocity.x, velocity.y + gravity * gravityScale * dt);
+            transform.position = transform.position + (Vector3)(velocity * dt);
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class Collision2D
+    {
+        public Collision2D(Collider2D collider, Collider2D otherCollider)
+        {
+            this.collider = collider;
+            this.otherCollider = otherCollider;
+        }
+        public Collider2D collider { get; }
+        public Collider2D otherCollider { get; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        public Rigidbody2D rigidbody => collider.attachedRigidbody;
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public Vector2 size = Vector2.one;
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        /// <summary>How many times the trail was cleared.</summary>
+        public int clears;
+        public void Clear() => clears++;
+    }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public Color color = Color.white;
+        public Font font;
+        public int fontSize;
+    }
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 0.54f;
+        public float aspect => (float)Screen.width / Screen.height;
+
+        public static Camera main
+        {
+            get
+            {
+                return Engine.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+                    .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+            }
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / (2 * orthographicSize * aspect) + 0.5f, (p.y - c.y) / (2 * orthographicSize) + 0.5f, p.z - c.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x / Screen.width - 0.5f) * 2 * orthographicSize * aspect + c.x, (p.y / Screen.height - 0.5f) * 2 * orthographicSize + c.y, p.z);
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        bool playing;
+        float startedAt;
+
+        public bool isPlaying => playing && clip != null && Time.time - startedAt < clip.length;
+        public void Play() { playing = true; startedAt = Time.time; }
+        public void Stop() => playing = false;
+    }
+
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        readonly string stateName;
+        internal AnimatorStateInfo(string name) { stateName = name; }
+        public bool IsName(string name) => stateName == name;
+    }
+
+    /// <summary>
+    /// States come from the host: each with the trigger that enters it and its behaviours. The first
+    /// state is entered each time the animator is enabled; SetTrigger moves to the state the trigger
+    /// names, calling OnStateExit then OnStateEnter. A trigger with no state of its own does nothing.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        class State
+        {
+            public string name, trigger;
+            public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        }
+
+        readonly List<State> states = new List<State>();
+        State current;
+        /// <summary>Every trigger set, in order, for a host or a test to read.</summary>
+        public readonly List<string> triggers = new List<string>();
+
+        public Animator AddState(string name, string trigger, params StateMachineBehaviour[] behaviours)
+        {
+            states.Add(new State { name = name, trigger = trigger, behaviours = behaviours.ToList() });
+            return this;
+        }
+
+        public string CurrentState => current?.name;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(current?.name);
+
+        public void SetTrigger(string name)
+        {
+            triggers.Add(name);
+            if (!isActiveAndEnabled) return;
+            State next = states.FirstOrDefault(s => s.trigger == name && s != current);
+            if (next != null) Enter(next);
+        }
+
+        void Enter(State next)
+        {
+            State old = current;
+            if (old != null)
+                foreach (var b in old.behaviours) Engine.Guard(() => b.OnStateExit(this, new AnimatorStateInfo(old.name), 0));
+            current = next;
+            foreach (var b in next.behaviours) Engine.Guard(() => b.OnStateEnter(this, new AnimatorStateInfo(next.name), 0));
+        }
+
+        internal protected override void EngineEnable()
+        {
+            if (states.Count > 0) Enter(states[0]);
+        }
+
+        internal protected override void EngineDisable() => current = null;
+
+        internal protected override void CopyFrom(Component source, Engine.Cloner cloner)
+        {
+            foreach (State s in ((Animator)source).states)
+                states.Add(new State { name = s.name, trigger = s.trigger, behaviours = s.behaviours.Select(b => (StateMachineBehaviour)Activator.CreateInstance(b.GetType())).ToList() });
+        }
+    }
+}
