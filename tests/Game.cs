@@ -68,5 +68,21 @@ public static class Game
             Play("tap\nframes 70");
     }
 
+    /// <summary>Starts the first story mission with a step for that task and plays it until that step is awaited
+    /// (chats played through, earlier steps completed as their tasks would).</summary>
+    public static Mission AwaitStep(string tag)
+    {
+        Mission mission = Mission.MissionList.First(m => m.Actions.Any(a => a.Contains(tag)));
+        mission.StartMission();
+        for (int i = 0; i < 20 && (Mission.CurrentActions == null || !Mission.CurrentActions.Contains(tag)); i++)
+        {
+            FinishChat();
+            if (Mission.CurrentActions != null && !Mission.CurrentActions.Contains(tag))
+                Mission.CurrentActions.ToList().ForEach(Mission.Next);
+        }
+        Assert.Contains(tag, Mission.CurrentActions);
+        return mission;
+    }
+
     public static GameObject Find(string name) => Engine.Find(name);
 }
