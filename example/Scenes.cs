@@ -145,10 +145,11 @@ public static partial class Scenes
     static void Info()
     {
         GameObject window = Window("Info", true);
+        task.Icons.Remove(Engine.Find("InfoIcon")); // always shown: no mission gives it
         GameObject themes = Obj("Themes", window.transform);
         InfoPanelCtrl panel = themes.AddComponent<InfoPanelCtrl>();
         panel.themePrefab = Prefab("Theme");
-        panel.themePrefab.AddComponent<Image>();
+        panel.themePrefab.AddComponent<Image>().sprite = UISprite;
         panel.themePrefab.AddComponent<Button>();
         Obj("ThemePreview", panel.themePrefab.transform).AddComponent<Image>();
         panel.DesktopSprite = Engine.Find("Desktop").GetComponent<SpriteRenderer>();
@@ -169,6 +170,7 @@ public static partial class Scenes
     static void Store()
     {
         GameObject window = Window("Store", true);
+        task.Icons.Remove(Engine.Find("StoreIcon"));
         StoreController store = window.AddComponent<StoreController>();
         store.ItemHolder = Obj("StoreItems", window.transform).transform;
         store.ItemPrefab = Prefab("StoreItem");
