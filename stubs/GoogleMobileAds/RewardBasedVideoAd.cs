@@ -8,7 +8,9 @@ namespace GoogleMobileAds.Api
 {
     public class RewardBasedVideoAd
     {
-        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        // Made on first use, so a fresh start (statics reset) gets a new one.
+        static RewardBasedVideoAd instance;
+        public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
         public static int ShownCount;
 
         public event EventHandler<EventArgs> OnAdLoaded;
