@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+public class MazeTests
+{
+    [Fact]
+    public void ReachingTheFinishCompletesTheStepAndAWallSendsThePlayerBack()
+    {
+        Game.Start();
+        Game.AwaitStep("Maze");
+        StoreItem.BoughtItems.Add(5);
+        Game.Play("click MazeIcon\nclick MazeStart\ntap\nframes 10");
+        GameObject player = Game.Find("Player");
+        Vector3 start = new Vector3(-0.84f, 0.44f, -0.2f);
+        Assert.NotEqual(start, player.transform.localPosition);
+        Game.Play("click MazeUp\nframes 2");
+        Assert.Equal(2, player.GetComponent<Rigidbody2D>().velocity.y, 3);
+        Game.Play("click MazeSlow\nframes 2");
+        Assert.Equal(1, player.GetComponent<Rigidbody2D>().velocity.y, 3);
+
+        // The host's contact comes before the frame's physics step, so the player may drift one step.
+        Game.Play("hit Player Wall");
+        Assert.InRange(Vector3.Distance(start, player.transform.localPosition), 0, .05f);
+        Assert.False(Task.inGame);
+
+        Game.Play("click MazeStart\ntap\nframes 5\nhit Player Finish");
+        Assert.DoesNotContain("Maze", Mission.CurrentActions);
+        Assert.InRange(Vector3.Distance(start, player.transform.localPosition), 0, .05f);
+        Assert.Empty(Engine.Errors);
+    }
+}
