@@ -291,5 +291,7 @@ public static partial class Scenes
     {
         CodeInv();
         F3Code();
+        Matrix();
+        Maze();
     }
 }
