@@ -125,6 +125,7 @@ public static partial class Scenes
         control.NextPrefab = Prefab("Next");
         Label("NextText", control.NextPrefab.transform, "Next:");
         control.LogInButton = logIn.gameObject;
+        control.CancelButton = Btn("Cancel", control.MissionStatusPanel.transform, "Cancel");
     }
 
     static void Music(Transform taskbar)

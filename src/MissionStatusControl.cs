@@ -15,6 +15,7 @@ public class MissionStatusControl : MonoBehaviour
     public GameObject NextPrefab;
     public GameObject ActionHolder;
     public GameObject LogInButton;
+    public Button CancelButton;
 
     public static List<string> lastDialogs;
 
@@ -70,5 +71,6 @@ public class MissionStatusControl : MonoBehaviour
         instance = this;
         ActionList = new List<GameObject>();
         lastDialogs = new List<string>();
+        CancelButton.onClick.AddListener(() => { if (Mission.CurrentActions != null) Mission.Current.Cancel(); UpdateData(); });
     }
 }
