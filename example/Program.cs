@@ -74,7 +74,7 @@ public static class Program
         return !Engine.QuitRequested;
     }
 
-    /// <summary>The N-th active object of that name: its Button if interactable, else its EventTrigger's
+    /// <summary>The N-th active object of that name: its Button (or Toggle) if interactable, else its EventTrigger's
     /// pointer-down entries, else OnMouseDown.</summary>
     public static bool Click(string name, int n = 1)
     {
@@ -82,6 +82,8 @@ public static class Program
         if (go == null) return false;
         Button button = go.GetComponent<Button>();
         if (button != null && button.interactable) { button.onClick.Invoke(); return true; }
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null && toggle.interactable) { toggle.isOn = !toggle.isOn; return true; }
         EventTrigger trigger = go.GetComponent<EventTrigger>();
         if (trigger != null && trigger.Raise(EventTriggerType.PointerDown)) return true;
         Engine.Mouse(go, "OnMouseDown");
