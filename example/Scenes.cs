@@ -54,6 +54,8 @@ public static partial class Scenes
         Button home = Btn("Home", taskbar.transform, "Home");
         home.tag = "Home";
         On(home, home.gameObject.AddComponent<OnClick>(), "click");
+        Button exit = Btn("Exit", taskbar.transform, "Exit");
+        On(exit, exit.gameObject.AddComponent<OnExit>(), "exit");
 
         Chat();
         Missions(taskbar.transform);
@@ -145,6 +147,7 @@ public static partial class Scenes
     static void Info()
     {
         GameObject window = Window("Info", true);
+        task.Icons.RemoveAt(task.Icons.Count - 1); // not a story task: always on the desktop
         GameObject themes = Obj("Themes", window.transform);
         InfoPanelCtrl panel = themes.AddComponent<InfoPanelCtrl>();
         panel.themePrefab = Prefab("Theme");
@@ -287,5 +290,6 @@ public static partial class Scenes
     /// <summary>The minigame windows; each later issue adds its own in example/Windows.</summary>
     static void Windows()
     {
+        End();
     }
 }
