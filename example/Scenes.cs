@@ -42,6 +42,7 @@ public static partial class Scenes
         systems.AddComponent<GlobalMining>();
         systems.AddComponent<GoogleAds>();
 
+        Obj("Story"); // before the canvas: its Awake resets the statics a scene reload keeps
         canvas = Obj("Canvas").transform;
         GameObject mainUI = Obj("MainUI", canvas);
         AppController app = systems.AddComponent<AppController>();
@@ -85,7 +86,7 @@ public static partial class Scenes
         text.StoryChatMsg = bubble;
         text.chatHolder = holder;
 
-        MainStoryController story = Obj("Story").AddComponent<MainStoryController>();
+        MainStoryController story = Engine.Find("Story").AddComponent<MainStoryController>();
         story.ScriptEN = Resources.Load<TextAsset>("ScriptEN");
         story.ScriptRU = Resources.Load<TextAsset>("ScriptRU");
         story.StoryOverlay = chat;

@@ -52,6 +52,7 @@ public class SystemTests
         Assert.True(Mission.MissionList[0].Passed);
         Assert.Equal(10, HackCoins.Balance);
         Assert.Null(Game.Find("SavePanel"));
+        Assert.Contains("[MissionTitle] Firewall", Game.Play("click Missions"));
 
         string meta = File.ReadAllText(Path.Combine(cloud, "Save.meta"));
         Game.AwaitStep("NTable");
