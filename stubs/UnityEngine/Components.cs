@@ -135,17 +135,20 @@ namespace UnityEngine
     /// States come from the host: each with the trigger that enters it and its behaviours. The first
     /// state is entered each time the animator is enabled; SetTrigger moves to the state the trigger
     /// names, calling OnStateExit then OnStateEnter. A trigger with no state of its own does nothing.
+    /// A state given ExitAfter moves on to the next state after that time, as an animation with exit time.
     /// </summary>
     public class Animator : Behaviour
     {
         class State
         {
             public string name, trigger;
+            public float exit;
             public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         }
 
         readonly List<State> states = new List<State>();
         State current;
+        float enteredAt;
         /// <summary>Every trigger set, in order, for a host or a test to read.</summary>
         public readonly List<string> triggers = new List<string>();
 
@@ -153,6 +156,14 @@ namespace UnityEngine
         {
             states.Add(new State { name = name, trigger = trigger, behaviours = behaviours.ToList() });
             return this;
+        }
+
+        /// <summary>Host side: the last state added moves on to the next after that many seconds.</summary>
+        public Animator ExitAfter(float seconds) { states[states.Count - 1].exit = seconds; return this; }
+
+        internal void Tick()
+        {
+            if (current != null && current.exit > 0 && isActiveAndEnabled && Time.time - enteredAt >= current.exit - 1e-5f) Enter(states[states.IndexOf(current) + 1]);
         }
 
         public string CurrentState => current?.name;
@@ -173,6 +184,7 @@ namespace UnityEngine
             if (old != null)
                 foreach (var b in old.behaviours) Engine.Guard(() => b.OnStateExit(this, new AnimatorStateInfo(old.name), 0));
             current = next;
+            enteredAt = Time.time;
             foreach (var b in next.behaviours) Engine.Guard(() => b.OnStateEnter(this, new AnimatorStateInfo(next.name), 0));
         }
 
@@ -186,7 +198,7 @@ namespace UnityEngine
         internal protected override void CopyFrom(Component source, Engine.Cloner cloner)
         {
             foreach (State s in ((Animator)source).states)
-                states.Add(new State { name = s.name, trigger = s.trigger, behaviours = s.behaviours.Select(b => (StateMachineBehaviour)Activator.CreateInstance(b.GetType())).ToList() });
+                states.Add(new State { name = s.name, trigger = s.trigger, exit = s.exit, behaviours = s.behaviours.Select(b => (StateMachineBehaviour)Activator.CreateInstance(b.GetType())).ToList() });
         }
     }
 }

@@ -277,6 +277,7 @@ namespace UnityEngine
             RunStarts();
             foreach (MonoBehaviour mb in Running()) if (mb.started) Send(mb, "Update");
             ResumeCoroutines(false);
+            foreach (Animator a in live.OfType<Animator>().ToList()) if (!a.destroyed) a.Tick();
             RunInvokes();
             foreach (MonoBehaviour mb in Running()) if (mb.started) Send(mb, "LateUpdate");
             ResumeCoroutines(true);
