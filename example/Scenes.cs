@@ -298,5 +298,7 @@ public static partial class Scenes
         Matrix();
         Maze();
         End();
+        Arcrack();
+        Gravity();
     }
 }
