@@ -1,0 +1,40 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class BattleHackTests
+{
+    // Tile(Clone) numbers of a fleet on an own grid (1..100, row by row), ships in placement order.
+    static readonly int[] Fleet = { 1, 2, 3, 4, 6, 7, 8, 21, 22, 23, 25, 26, 28, 29, 41, 42, 44, 46, 48, 50 };
+
+    static string Clicks(int offset, params int[] tiles) => string.Concat(tiles.Select(n => "click Tile(Clone) " + (n + offset) + "\n"));
+    static string State(int n) => Engine.Find("Tile(Clone)", n).GetComponent<Animator>().CurrentState;
+
+    [Fact]
+    public void TouchingCellRefusedAndAWinCompletesTheStepAndLeavesANewGame()
+    {
+        Game.Start();
+        Random.InitState(3);
+        Game.AwaitStep("BattleHack");
+        Game.Play("click BattleHackIcon\nclick BattleHackStart\n" + Clicks(0, 1, 2, 3, 4, 5, 6, 17));
+        Assert.Equal(new[] { "Ship", "Sea", "Ship", "Sea" }, new[] { 4, 5, 6, 17 }.Select(State));
+        Game.Play(Clicks(0, Fleet.Skip(5).ToArray()));
+
+        var tiles = (IList)typeof(BattleHackContoller).GetField("EnemyTiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BattleHackContoller.instance);
+        var ships = Enumerable.Range(1, 100).Where(n => (string)tiles[n - 1].GetType().GetField("type").GetValue(tiles[n - 1]) == "ship").ToArray();
+        Assert.Equal(20, ships.Length);
+        int miss = Enumerable.Range(1, 100).First(n => !ships.Contains(n));
+        Assert.Contains("Enemy Turn", Game.Play(Clicks(100, miss)));
+        Assert.Contains("Your Turn", Game.Play("wait 8"));
+        Assert.Contains(Enumerable.Range(1, 100).Select(State), s => s == "Hit" || s == "Miss");
+
+        Assert.Contains("You Win", Game.Play(Clicks(100, ships)));
+        Assert.DoesNotContain("BattleHack", Mission.CurrentActions);
+        Assert.Contains("window: BattleHack ==", Game.Play("wait 3"));
+        Game.Play("click BattleHackStart\nclick Tile(Clone) 1");
+        Assert.Equal(new[] { "Ship", "Sea" }, new[] { 1, 100 + ships[0] }.Select(State));
+        Assert.Empty(Engine.Errors);
+    }
+}
