@@ -5,6 +5,8 @@ using System.Text;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi.Multiplayer;
 
 public class BattleHackContoller : MonoBehaviour {
 
@@ -56,6 +58,7 @@ public class BattleHackContoller : MonoBehaviour {
     private bool timer;
     private int currentsequenceEN;
     private bool end;
+    private Room room;
 
     /// <summary>
     /// Reading pause tells whether the task is out of play; setting it true leaves the task, and
@@ -102,11 +105,20 @@ public class BattleHackContoller : MonoBehaviour {
         buffer.AddRange(BitConverter.GetBytes(j));
         buffer.AddRange(BitConverter.GetBytes(FullDestroy));
         buffer.AddRange(BitConverter.GetBytes(seqnum));
+        room.SendMessageToAll(buffer.ToArray());
     }
 
     private void Start()
     {
         instance = this;
+        MultiPButton.onClick.AddListener(() => { WaitingButton.gameObject.SetActive(true); room = PlayGamesPlatform.Instance.RealTime.CreateQuickGame(first =>
+        {
+            WaitingButton.gameObject.SetActive(false);
+            isMultiplayer = timer = true;
+            CurrentTurn = first;
+            ShowText(first ? turntxt.YourTurn : turntxt.EnemyTurn);
+        }, onDataReceived); });
+        WaitingButton.onClick.AddListener(() => { room?.LeaveRoom(); WaitingButton.gameObject.SetActive(false); });
     }
 
     /// <summary>
@@ -543,8 +555,9 @@ public class BattleHackContoller : MonoBehaviour {
                 targetTile.DestroyShip();
                 if (fullDestroy == true)
                 {
-                    EnemyTiles.Where(A => A.seqnum == targetTile.seqnum && A.type == "dship").ToList().ForEach(B => GetNearTiles(B, EnemyTiles, false).ForEach(A => A.DestroyTile()));
+                    EnemyTiles.Where(A => A.seqnum == targetTile.seqnum && A.type == "dship").ToList().ForEach(B => GetNearTiles(B, EnemyTiles, false).Where(A => A.type == "tile").ToList().ForEach(A => A.DestroyTile()));
                 }
+                if (EnemyTiles.Count(A => A.type == "dship") == ships.Sum()) StartCoroutine(EndGame(turntxt.YouWin));
             }
             else
             {

@@ -37,4 +37,38 @@ public class BattleHackTests
         Assert.Equal(new[] { "Ship", "Sea" }, new[] { 1, 100 + ships[0] }.Select(State));
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void TwoPairedPlayersShootBothWays()
+    {
+        Game.Start();
+        var one = BattleHackContoller.instance;
+        var two = Scenes.BattleHack().GetComponentInChildren<BattleHackContoller>();
+        Task.instance.ChangeTask("BattleHack", true);
+        Game.Play("click BattleHackMulti 2\nclick BattleHackWaiting\nclick BattleHackMulti 1");
+        Assert.False(one.isMultiplayer);
+        Assert.NotNull(Game.Find("BattleHackWaiting"));
+        Game.Play("click BattleHackMulti 2");
+        Assert.Null(Game.Find("BattleHackWaiting"));
+        Assert.True(one.isMultiplayer && two.isMultiplayer);
+        Assert.Equal(("Your Turn", "Enemy Turn"), (one.turnText.text, two.turnText.text));
+        // TileControl forwards to the static instance: each side's tiles are clicked while it is that side.
+        BattleHackContoller.instance = two;
+        Game.Play(Clicks(200, Fleet));
+        BattleHackContoller.instance = one;
+        Game.Play(Clicks(0, Fleet) + Clicks(100, 44));
+        Assert.Equal(("Hit", "Hit", "Miss", "Sea"), (State(144), State(244), State(133), State(132)));
+        Game.Play(Clicks(100, 100));
+        Assert.Equal(("Miss", "Enemy Turn", "Your Turn"), (State(200), one.turnText.text, two.turnText.text));
+
+        BattleHackContoller.instance = two;
+        Game.Play(Clicks(300, 1, 2, 3, 4));
+        Assert.Equal(("Hit", "Hit", "Miss", "Your Turn"), (State(301), State(4), State(305), two.turnText.text));
+        Game.Play("wait 21");
+        Assert.Equal(("Your Turn", "Enemy Turn"), (one.turnText.text, two.turnText.text));
+        BattleHackContoller.instance = one;
+        Game.Play(Clicks(100, Fleet.Where(n => n != 44).ToArray()));
+        Assert.Equal(("You Win", "You Lose"), (one.turnText.text, two.turnText.text));
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -25,6 +25,7 @@ public static partial class Scenes
         game.red = Color.red;
         game.SinglePButton = StartButton(window);
         game.MultiPButton = Btn("BattleHackMulti", window.transform, "Multiplayer");
+        game.MultiPButton.onClick.AddListener(() => Task.instance.ChangeLevel(window, 0, true));
         game.WaitingButton = Btn("BattleHackWaiting", window.transform, "Waiting... (stop)");
         game.WaitingButton.gameObject.SetActive(false);
         game.FriendList = Obj("BattleHackFriends", window.transform).AddComponent<Dropdown>();

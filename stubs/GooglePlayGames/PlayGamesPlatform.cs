@@ -1,4 +1,5 @@
-// Stand-in for GooglePlayGames.PlayGamesPlatform: sign-in, achievements and saved games.
+// Stand-in for GooglePlayGames.PlayGamesPlatform: sign-in, achievements, saved games and
+// real-time multiplayer (RealTime.cs).
 // Sign-in always succeeds for the local player, named by environment variable GAME_PLAYER
 // (default "Player"). Achievements are recorded in UnlockedAchievements and AchievementSteps for
 // the host and tests. Saved games are files (see SavedGame.cs).
@@ -89,6 +90,8 @@ namespace GooglePlayGames
             AchievementSteps[achievementID] = count + steps;
             callback(true);
         }
+
+        public BasicApi.Multiplayer.RealTimeClient RealTime { get; } = new BasicApi.Multiplayer.RealTimeClient();
 
         public ISavedGameClient SavedGame
         {
