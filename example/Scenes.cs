@@ -300,5 +300,6 @@ public static partial class Scenes
         End();
         Arcrack();
         Gravity();
+        BattleHack();
     }
 }
