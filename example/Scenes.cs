@@ -287,5 +287,6 @@ public static partial class Scenes
     /// <summary>The minigame windows; each later issue adds its own in example/Windows.</summary>
     static void Windows()
     {
+        NTable();
     }
 }
