@@ -288,5 +288,6 @@ public static partial class Scenes
     static void Windows()
     {
         NTable();
+        Cmd();
     }
 }
