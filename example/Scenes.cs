@@ -287,6 +287,7 @@ public static partial class Scenes
     /// <summary>The minigame windows; each later issue adds its own in example/Windows.</summary>
     static void Windows()
     {
+        Followeb();
         NTable();
         Cmd();
     }

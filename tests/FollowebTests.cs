@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+public class FollowebTests
+{
+    [Fact]
+    public void ReachingTheFinishAfterTheLengthCompletesTheStepAndABlockRestarts()
+    {
+        Game.Start();
+        Game.AwaitStep("Followeb");
+        Game.Play("click FollowebIcon");
+        GameObject ship = Game.Find("Ship"), first = Game.Find("FollowebScreen2");
+        Vector3 start = ship.transform.position;
+        Game.Play("click FollowebStart\ndrag 1 0\nframes 30");
+        Assert.True(ship.transform.position.x > start.x);
+        Assert.True(first.transform.localPosition.x < 0);
+
+        Game.Play("hit Ship Block(Clone)");
+        Assert.False(Task.inGame);
+        Assert.InRange(Vector3.Distance(start, ship.transform.position), 0, 0.02f);
+        Assert.InRange(first.transform.localPosition.x, -0.03f, 0);
+
+        Game.Play("drag 0 0\nclick FollowebStart\nwait 2.4");
+        Assert.Null(Game.Find("Finish"));
+        for (int i = 0; i < 60 && Game.Find("Finish") == null; i++) Game.Play("wait 0.5");
+        Game.Play("hit Ship Finish");
+        Assert.DoesNotContain("Followeb", Mission.CurrentActions);
+        Assert.Empty(Engine.Errors);
+    }
+}
