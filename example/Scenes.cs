@@ -301,5 +301,8 @@ public static partial class Scenes
         Arcrack();
         Gravity();
         BattleHack();
+        Followeb();
+        NTable();
+        Cmd();
     }
 }
