@@ -124,6 +124,7 @@ public class Mission
         {
             if (CurrentActions.Contains(tag))
             {
+                Parameters.RemoveAt(CurrentActions.IndexOf(tag));
                 CurrentActions.Remove(tag);
             }
             if (CurrentActions.Count == 0)

@@ -42,6 +42,19 @@ public class StoryTests
     }
 
     [Fact]
+    public void ATaskOfAnActionsGroupReadsItsOwnParametersAfterAnotherIsDone()
+    {
+        Game.Start();
+        Game.AwaitStep("Followeb");
+        Game.Play("click MazeIcon\nclick MazeStart\ntap\nframes 3\nhit Player Finish");
+        Assert.Equal(new[] { "Followeb" }, Mission.CurrentActions);
+        Game.Play("click FollowebIcon\nclick FollowebStart\nframes 2");
+        Assert.Equal(2, PlayerControllerZedris.length);
+        Assert.Equal(-1.5f, PlayerControllerZedris.scrollSpeed);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void MissionsWindowOffersConfirmReplayOrUnavailable()
     {
         Game.Start();
