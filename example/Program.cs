@@ -64,7 +64,7 @@ public static class Program
                 Engine.Frame();
                 break;
             case "hit":
-                if (!Engine.Hit(Engine.Find(w[1]), Engine.Find(w[2]))) Console.WriteLine("no contact between " + w[1] + " and " + w[2]);
+                if (!Engine.Hit(Engine.Find(w[1], w.Length > 3 ? int.Parse(w[3]) : 1), Engine.Find(w[2]))) Console.WriteLine("no contact between " + w[1] + " and " + w[2]);
                 Engine.Frame();
                 break;
             case "show": Console.Write(Show()); break;

@@ -112,10 +112,12 @@ namespace UnityEngine
                 foreach (GameObject g in Walk(child.gameObject)) yield return g;
         }
 
-        /// <summary>The n-th (from 1) active object of that name, in scene order.</summary>
+        /// <summary>The n-th (from 1; from the end when negative) active object of that name, in scene order.</summary>
         public static GameObject Find(string name, int n = 1)
         {
-            return SceneObjects().Where(g => g.name == name && g.activeInHierarchy && !g.destroyed).Skip(n - 1).FirstOrDefault();
+            var found = SceneObjects().Where(g => g.name == name && g.activeInHierarchy && !g.destroyed).ToList();
+            int i = n < 0 ? found.Count + n : n - 1;
+            return i >= 0 && i < found.Count ? found[i] : null;
         }
 
         internal static IEnumerable<Object> AllObjects()
