@@ -24,7 +24,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
 
     public class BoxCollider2D : Collider2D
@@ -32,10 +31,8 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-    }
+    public class CircleCollider2D : Collider2D { }
+
 
     public class Collision2D
     {
@@ -47,8 +44,6 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public Collider2D otherCollider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public class Renderer : Component
@@ -99,12 +94,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3((p.x / Screen.width - 0.5f) * 2 * orthographicSize * aspect + c.x, (p.y / Screen.height - 0.5f) * 2 * orthographicSize + c.y, p.z);
-        }
     }
 
     public class AudioSource : Behaviour

@@ -346,11 +346,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
         internal static void StopAllCoroutines(MonoBehaviour mb) => coroutines.RemoveAll(c => { if (c.owner == mb) c.done = true; return c.owner == mb; });
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
-        internal static void CancelInvoke(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == owner);
 
         static void RunInvokes()
         {

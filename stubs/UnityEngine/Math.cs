@@ -81,16 +81,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // Enough for the rotations in the plane that the game uses.
-                float zDeg = (float)(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (y * y + z * z)) * 180 / Math.PI);
-                return new Vector3(0, 0, zDeg < 0 ? zDeg + 360 : zDeg);
-            }
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -120,11 +110,8 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
         public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color grey => gray;
-        public static Color clear => new Color(0, 0, 0, 0);
         public static bool operator ==(Color x, Color y)
         {
             float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
@@ -172,20 +159,15 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Rad2Deg = 57.29578f;
-        public const float Deg2Rad = PI / 180f;
         public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static float Round(float f) => (float)Math.Round(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Abs(float f) => Math.Abs(f);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
-        public static bool Approximately(float a, float b) => Math.Abs(a - b) < 1e-6f;
     }
 
     public static class Random

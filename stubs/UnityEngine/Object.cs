@@ -35,7 +35,6 @@ namespace UnityEngine
 
         /// <summary>Takes effect at the end of the frame; the object then compares equal to null.</summary>
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
-        public static void DontDestroyOnLoad(Object obj) { }
     }
 
     public class ScriptableObject : Object { }
@@ -109,7 +108,6 @@ namespace UnityEngine
             }
             return default;
         }
-        public bool CompareTag(string t) => tag == t;
     }
 
     public class Component : Object
@@ -126,7 +124,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public bool CompareTag(string t) => owner.tag == t;
 
         /// <summary>Copies the state of a component of the same type into this new one, for Instantiate.</summary>
         internal protected virtual void CopyFrom(Component source, Engine.Cloner cloner) => cloner.CopyFields(source, this);
@@ -157,10 +154,8 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -176,7 +171,6 @@ namespace UnityEngine
         public Transform parent { get => parentValue; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform root => parentValue == null ? this : parentValue.root;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 position
@@ -230,11 +224,8 @@ namespace UnityEngine
             }
             Engine.ActivityChanged(gameObject, was);
         }
-
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

@@ -78,8 +78,6 @@ namespace UnityEngine
 
     public enum SystemLanguage { Afrikaans, Arabic, Chinese, English, French, German, Italian, Japanese, Russian, Spanish, Ukrainian, Unknown }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsPlayer }
-
     /// <summary>Settings: GAME_DATA_DIR (persistentDataPath), GAME_LANGUAGE (systemLanguage).</summary>
     public static class Application
     {
@@ -97,7 +95,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage =>
             Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE"), true, out SystemLanguage l) ? l : SystemLanguage.English;
 
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isPlaying => true;
         public static void Quit() => Engine.QuitRequested = true;
     }
@@ -107,7 +104,6 @@ namespace UnityEngine
         /// <summary>Every line logged, for a host or a test to read; written to standard error when GAME_DEBUG is set.</summary>
         public static readonly List<string> Lines = new List<string>();
         public static void Log(object message) => Write(message?.ToString());
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         static void Write(string line)
         {

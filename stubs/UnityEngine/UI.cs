@@ -131,16 +131,7 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition = 1;
     }
 
-    public class Dropdown : Selectable
-    {
-        public class OptionData
-        {
-            public string text;
-            public OptionData(string text) { this.text = text; }
-        }
-        public List<OptionData> options = new List<OptionData>();
-        public int value;
-    }
+    public class Dropdown : Selectable { }
 }
 
 namespace UnityEngine.EventSystems
