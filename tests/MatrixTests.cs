@@ -15,7 +15,8 @@ public class MatrixTests
 
     static void TapWhen(System.Func<float, bool> ok) { Until(ok); Game.Play("tap"); }
 
-    static bool OnLine(float y) => y < .06f && y > -.05f;
+    // Inside the line (-.05 to .06) by more than the one slowed physics step the tap's frame runs first.
+    static bool OnLine(float y) => y < .04f && y > -.03f;
     static bool Far(float y) => y > .3f || y < -.3f;
 
     [Fact]

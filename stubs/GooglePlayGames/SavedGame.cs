@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi.SavedGame
@@ -35,7 +34,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         string Description { get; }
         TimeSpan TotalTimePlayed { get; }
         DateTime LastModifiedTimestamp { get; }
-        bool IsOpen { get; }
     }
 
     public class SavedGameMetadataUpdate
@@ -81,7 +79,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public string Description { get; set; } = "";
         public TimeSpan TotalTimePlayed { get; set; }
         public DateTime LastModifiedTimestamp { get; set; }
-        public bool IsOpen { get; set; }
     }
 
     /// <summary>The contents of a .meta file.</summary>
@@ -94,9 +91,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     class FileSavedGameClient : ISavedGameClient
     {
-        // The names the service accepts; anything else is bad input (and never a path).
-        static readonly Regex ValidFilename = new Regex(@"^[a-zA-Z0-9\-._~]{1,100}$");
-
         readonly ILocalUser user;
 
         public FileSavedGameClient(ILocalUser user)
@@ -113,7 +107,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             }
         }
 
-        static SavedGameMetadata ReadMeta(string filename, bool open)
+        static SavedGameMetadata ReadMeta(string filename)
         {
             MetaFile meta = JsonSerializer.Deserialize<MetaFile>(File.ReadAllText(Path.Combine(Folder, filename + ".meta")));
             return new SavedGameMetadata
@@ -121,8 +115,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 Filename = filename,
                 Description = meta.Description ?? "",
                 TotalTimePlayed = TimeSpan.FromTicks(meta.PlayedTimeTicks),
-                LastModifiedTimestamp = meta.LastModified,
-                IsOpen = open
             };
         }
 
@@ -136,7 +128,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             }
             if (Directory.Exists(Folder))
                 foreach (string path in Directory.GetFiles(Folder, "*.meta"))
-                    list.Add(ReadMeta(Path.GetFileNameWithoutExtension(path), false));
+                    list.Add(ReadMeta(Path.GetFileNameWithoutExtension(path)));
             callback(SavedGameRequestStatus.Success, list);
         }
 
@@ -148,15 +140,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 callback(SavedGameRequestStatus.AuthenticationError, null);
                 return;
             }
-            if (filename == null || !ValidFilename.IsMatch(filename))
-            {
-                callback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
             if (File.Exists(Path.Combine(Folder, filename + ".meta")))
-                callback(SavedGameRequestStatus.Success, ReadMeta(filename, true));
+                callback(SavedGameRequestStatus.Success, ReadMeta(filename));
             else
-                callback(SavedGameRequestStatus.Success, new SavedGameMetadata { Filename = filename, IsOpen = true });
+                callback(SavedGameRequestStatus.Success, new SavedGameMetadata { Filename = filename });
         }
 
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
@@ -164,11 +151,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
             if (!user.authenticated)
             {
                 completedCallback(SavedGameRequestStatus.AuthenticationError, null);
-                return;
-            }
-            if (!metadata.IsOpen)
-            {
-                completedCallback(SavedGameRequestStatus.BadInputError, null);
                 return;
             }
             string path = Path.Combine(Folder, metadata.Filename + ".bin");
@@ -187,11 +169,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 callback(SavedGameRequestStatus.AuthenticationError, null);
                 return;
             }
-            if (!metadata.IsOpen)
-            {
-                callback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
             MetaFile meta = new MetaFile
             {
                 Description = updateForMetadata.UpdatedDescription ?? metadata.Description,
@@ -202,8 +179,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             Directory.CreateDirectory(folder);
             File.WriteAllBytes(Path.Combine(folder, metadata.Filename + ".bin"), updatedBinaryData);
             File.WriteAllText(Path.Combine(folder, metadata.Filename + ".meta"), JsonSerializer.Serialize(meta));
-            // A committed save is closed: it must be opened again before another read or commit.
-            callback(SavedGameRequestStatus.Success, ReadMeta(metadata.Filename, false));
+            callback(SavedGameRequestStatus.Success, ReadMeta(metadata.Filename));
         }
     }
 }
