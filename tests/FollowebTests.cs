@@ -17,8 +17,8 @@ public class FollowebTests
 
         Game.Play("hit Ship Block(Clone)");
         Assert.False(Task.inGame);
-        Assert.InRange(Vector3.Distance(start, ship.transform.position), 0, 0.02f);
-        Assert.InRange(first.transform.localPosition.x, -0.03f, 0);
+        Assert.Equal(start, ship.transform.position);
+        Assert.Equal(0, first.transform.localPosition.x);
 
         Game.Play("drag 0 0\nclick FollowebStart\nwait 2.4");
         Assert.Null(Game.Find("Finish"));

@@ -18,14 +18,13 @@ public class MazeTests
         Game.Play("click MazeSlow\nframes 2");
         Assert.Equal(1, player.GetComponent<Rigidbody2D>().velocity.y, 3);
 
-        // The host's contact comes before the frame's physics step, so the player may drift one step.
         Game.Play("hit Player Wall");
-        Assert.InRange(Vector3.Distance(start, player.transform.localPosition), 0, .05f);
+        Assert.Equal(start, player.transform.localPosition);
         Assert.False(Task.inGame);
 
         Game.Play("click MazeStart\ntap\nframes 5\nhit Player Finish");
         Assert.DoesNotContain("Maze", Mission.CurrentActions);
-        Assert.InRange(Vector3.Distance(start, player.transform.localPosition), 0, .05f);
+        Assert.Equal(start, player.transform.localPosition);
         Assert.Empty(Engine.Errors);
     }
 }

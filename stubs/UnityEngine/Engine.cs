@@ -26,6 +26,7 @@ namespace UnityEngine
         static readonly HashSet<Object> toDestroy = new HashSet<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
+        static readonly List<(GameObject, GameObject)> contacts = new List<(GameObject, GameObject)>();
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         static bool loading;
@@ -51,6 +52,7 @@ namespace UnityEngine
             toDestroy.Clear();
             coroutines.Clear();
             invokes.Clear();
+            contacts.Clear();
             Errors.Clear();
             QuitRequested = false;
             pendingScene = -1;
@@ -276,6 +278,8 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in Running()) if (mb.started) Send(mb, "FixedUpdate");
                 Physics2DStep();
             }
+            foreach (var (a, b) in contacts.ToList()) Contact(a, b, true);
+            contacts.Clear();
             RunStarts();
             foreach (MonoBehaviour mb in Running()) if (mb.started) Send(mb, "Update");
             ResumeCoroutines(false);
@@ -384,9 +388,15 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Objects a and b touch: OnTriggerEnter2D where a collider is a trigger, else OnCollisionEnter2D.
-        /// False when either has no enabled collider, is inactive, or its body is not simulated.</summary>
+        /// <summary>Objects a and b touch in the coming frame's physics step: OnTriggerEnter2D where a collider is a
+        /// trigger, else OnCollisionEnter2D. False when either has no enabled collider, is inactive, or its body is not simulated.</summary>
         public static bool Hit(GameObject a, GameObject b)
+        {
+            if (Contact(a, b, false)) { contacts.Add((a, b)); return true; }
+            return false;
+        }
+
+        static bool Contact(GameObject a, GameObject b, bool deliver)
         {
             if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy) return false;
             Collider2D ca = ColliderOf(a), cb = ColliderOf(b);
@@ -394,6 +404,7 @@ namespace UnityEngine
             Rigidbody2D ra = BodyOf(ca.gameObject), rb = BodyOf(cb.gameObject);
             if ((ra != null && !ra.simulated) || (rb != null && !rb.simulated)) return false;
             bool trigger = ca.isTrigger || cb.isTrigger;
+            if (!deliver) return true;
             Deliver(ca, cb, ra, trigger);
             Deliver(cb, ca, rb, trigger);
             return true;
