@@ -28,6 +28,7 @@ public static class Game
         Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", Path.Combine(Folder, "cloud"));
         Environment.SetEnvironmentVariable("GAME_PLAYER", "Neo");
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
+        Environment.SetEnvironmentVariable("GAME_AD_REWARD", null);
         Scenes.Register();
         Engine.Boot(scene);
         Engine.Frame();
