@@ -60,9 +60,7 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        /// <summary>How many times the trail was cleared.</summary>
-        public int clears;
-        public void Clear() => clears++;
+        public void Clear() { }
     }
 
     public class TextMesh : Component
@@ -138,8 +136,6 @@ namespace UnityEngine
         readonly List<State> states = new List<State>();
         State current;
         float enteredAt;
-        /// <summary>Every trigger set, in order, for a host or a test to read.</summary>
-        public readonly List<string> triggers = new List<string>();
 
         public Animator AddState(string name, string trigger, params StateMachineBehaviour[] behaviours)
         {
@@ -161,7 +157,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            triggers.Add(name);
             if (!isActiveAndEnabled) return;
             State next = states.FirstOrDefault(s => s.trigger == name && s != current);
             if (next != null) Enter(next);

@@ -16,7 +16,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal float resumeAt;
-        internal bool endOfFrame, done;
+        internal bool endOfFrame;
     }
 
     public static class Engine
@@ -48,10 +48,7 @@ namespace UnityEngine
         public static void Boot(int scene)
         {
             CurrentScene = -1;
-            UnloadAll();
             toDestroy.Clear();
-            coroutines.Clear();
-            invokes.Clear();
             contacts.Clear();
             Errors.Clear();
             QuitRequested = false;
@@ -70,7 +67,6 @@ namespace UnityEngine
             foreach (GameObject go in roots.ToList())
                 if (!go.isAsset) DestroyNow(go);
             roots.Clear();
-            live.RemoveAll(c => c.destroyed);
         }
 
         static void Load(int index)
@@ -334,7 +330,7 @@ namespace UnityEngine
             bool more;
             try { more = c.routine.MoveNext(); }
             catch (Exception e) { Log(e); more = false; }
-            if (!more) { c.done = true; coroutines.Remove(c); return; }
+            if (!more) { coroutines.Remove(c); return; }
             object y = c.routine.Current;
             c.endOfFrame = y is WaitForEndOfFrame;
             c.resumeAt = y is WaitForSeconds w ? Time.time + w.seconds : Time.time;
@@ -345,12 +341,12 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.ToList())
             {
-                if (c.done || !coroutines.Contains(c) || c.endOfFrame != endOfFrame) continue;
+                if (!coroutines.Contains(c) || c.endOfFrame != endOfFrame) continue;
                 if (endOfFrame || Time.time >= c.resumeAt - 1e-5f) Step(c);
             }
         }
 
-        internal static void StopAllCoroutines(MonoBehaviour mb) => coroutines.RemoveAll(c => { if (c.owner == mb) c.done = true; return c.owner == mb; });
+        internal static void StopAllCoroutines(MonoBehaviour mb) => coroutines.RemoveAll(c => c.owner == mb);
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
 

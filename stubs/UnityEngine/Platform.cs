@@ -101,13 +101,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Every line logged, for a host or a test to read; written to standard error when GAME_DEBUG is set.</summary>
-        public static readonly List<string> Lines = new List<string>();
+        /// <summary>Written to standard error when GAME_DEBUG is set.</summary>
         public static void Log(object message) => Write(message?.ToString());
         public static void LogError(object message) => Write("Error: " + message);
         static void Write(string line)
         {
-            Lines.Add(line);
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_DEBUG"))) Console.Error.WriteLine(line);
         }
     }
