@@ -30,6 +30,7 @@ public class MainStoryController : MonoBehaviour
 	{
 		// Static fields outlive a scene reload, so they are reset here.
 		FirstRun = false;
+		MiningController.Active = false;
 		Mission.SetDefaultValues();
 	}
 

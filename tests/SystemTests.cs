@@ -45,8 +45,18 @@ public class SystemTests
         string fresh = Game.NewFolder(), cloud = Path.Combine(fresh, "cloud");
         Directory.CreateDirectory(cloud);
         foreach (string f in Directory.GetFiles(Path.Combine(Game.Folder, "cloud"))) File.Copy(f, Path.Combine(cloud, Path.GetFileName(f)));
+        // Two more saves of the same progress, one older and one newer: the offer names the newest.
+        foreach (var (name, year) in new[] { ("Earlier", 2020), ("Later", 2100) })
+        {
+            File.Copy(Path.Combine(cloud, "Save.bin"), Path.Combine(cloud, name + ".bin"));
+            File.WriteAllText(Path.Combine(cloud, name + ".meta"), "{\"Description\":\"Mission: " + name + "\",\"LastModified\":\"" + year + "-01-01T00:00:00\"}");
+        }
+        // Mining runs on this device's own coins, which the cloud's replace.
+        Directory.CreateDirectory(Path.Combine(fresh, "save"));
+        File.WriteAllText(Path.Combine(fresh, "save", "CoinData.dat"), "{\"balance\":228,\"boughtItems\":[8,13,12,14,18],\"miningActive\":true,\"enabledItems\":[12,14,18]}");
         Game.Start(fresh);
-        Assert.Contains("Mission: Firewall", Game.Play("frames 1"));
+        Assert.Contains("Load cloud save? Mission: Later", Game.Play("frames 1"));
+        Assert.True(MiningController.Active);
         Game.Play("click LoadLast\nframes 60");
         Assert.Equal(1, Engine.CurrentScene);
         Assert.True(Mission.MissionList[0].Passed);

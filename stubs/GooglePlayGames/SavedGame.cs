@@ -115,6 +115,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 Filename = filename,
                 Description = meta.Description ?? "",
                 TotalTimePlayed = TimeSpan.FromTicks(meta.PlayedTimeTicks),
+                LastModifiedTimestamp = meta.LastModified,
             };
         }
 
