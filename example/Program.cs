@@ -1,6 +1,7 @@
 // The host: registers the scenes, starts scene 0 as the player does, then reads one command a line
 // from standard input (see README) and runs the frames.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -67,6 +68,7 @@ public static class Program
                 if (!Engine.Hit(Engine.Find(w[1], w.Length > 3 ? int.Parse(w[3]) : 1), Engine.Find(w[2]))) Console.WriteLine("no contact between " + w[1] + " and " + w[2]);
                 Engine.Frame();
                 break;
+            case "drop": Console.WriteLine(Drop(w)); break;
             case "show": Console.Write(Show()); break;
             case "quit": return false;
             default: Console.WriteLine("? " + string.Join(" ", w)); break;
@@ -90,7 +92,28 @@ public static class Program
         return true;
     }
 
-    /// <summary>The open window and the text of every active Text and TextMesh, and the filled bars.</summary>
+    /// <summary>Drags NAME to screen point X Y, or onto the object TARGET (its OnMouseEnter before the drop and its
+    /// OnMouseExit after), and tells where NAME is then.</summary>
+    static string Drop(string[] w)
+    {
+        GameObject go = Engine.Find(w[1]), target = w.Length == 3 ? Engine.Find(w[2]) : null;
+        EventTrigger trigger = go != null ? go.GetComponent<EventTrigger>() : null;
+        if (trigger == null || (w.Length == 3 && target == null)) return "nothing to drag named " + w[1] + (w.Length == 3 ? " onto " + w[2] : "");
+        trigger.Raise(EventTriggerType.BeginDrag);
+        Input.mousePosition = target != null ? target.transform.position : new Vector3(F(w[2]), F(w[3]), 0);
+        trigger.Raise(EventTriggerType.Drag);
+        Engine.Frame();
+        if (target != null) Engine.Mouse(target, "OnMouseEnter");
+        trigger.Raise(EventTriggerType.EndDrag);
+        if (target != null) Engine.Mouse(target, "OnMouseExit");
+        return "[" + go.name + "] at " + go.transform.position;
+    }
+
+    /// <summary>What a BattleHack grid's tiles show, by their animator states.</summary>
+    static readonly Dictionary<string, char> Cells = new Dictionary<string, char> { ["Sea"] = '.', ["Ship"] = '#', ["Hit"] = 'X', ["Miss"] = 'o', ["Loading"] = '?' };
+
+    /// <summary>The open window, the desktop's picture, the text of every active Text and TextMesh (a coloured
+    /// TextMesh with its colour and place), the filled bars and the BattleHack grids, row by row.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -101,9 +124,16 @@ public static class Program
             Text text = go.GetComponent<Text>();
             if (text != null && text.enabled && text.text != "") sb.AppendLine("[" + go.name + "] " + text.text);
             TextMesh mesh = go.GetComponent<TextMesh>();
-            if (mesh != null && mesh.text != "") sb.AppendLine("[" + go.name + "] " + mesh.text);
+            if (mesh != null && mesh.text != "") sb.AppendLine("[" + go.name + "] " + mesh.text + (mesh.color != Color.white ? " " + mesh.color + " at " + go.transform.localPosition : ""));
             Image image = go.GetComponent<Image>();
             if (image != null && image.type == Image.Type.Filled) sb.AppendLine("[" + go.name + "] bar " + Mathf.RoundToInt(image.fillAmount * 100) + "%");
+            if (go.name == "Desktop") sb.AppendLine("[Desktop] " + go.GetComponent<SpriteRenderer>().sprite.name);
+            if ((go.name == "Grid" || go.name == "GridEnemy") && go.transform.childCount > 0)
+            {
+                string cells = string.Concat(Enumerable.Range(0, go.transform.childCount).Select(i => Cells[go.transform.GetChild(i).GetComponent<Animator>().CurrentState]));
+                sb.AppendLine("[" + go.name + "]");
+                for (int row = 0; row < cells.Length; row += 10) sb.AppendLine(cells.Substring(row, 10));
+            }
         }
         return sb.ToString();
     }

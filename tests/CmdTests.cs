@@ -1,21 +1,8 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class CmdTests
 {
-    static void Drag(string icon, bool onHolder)
-    {
-        EventTrigger trigger = Game.Find(icon).GetComponent<EventTrigger>();
-        GameObject holder = Game.Find("CmdHolder");
-        trigger.Raise(EventTriggerType.BeginDrag);
-        Game.Play("touch 500 500\nrelease");
-        if (onHolder) Engine.Mouse(holder, "OnMouseEnter");
-        trigger.Raise(EventTriggerType.EndDrag);
-        Engine.Mouse(holder, "OnMouseExit");
-        Engine.Frame();
-    }
-
     [Fact]
     public void CommandsLeadingToTheFinishCompleteTheStepAndClearWaitsForTheRun()
     {
@@ -33,9 +20,9 @@ public class CmdTests
         Game.Play("click CmdClear\nclick Right\nclick Right");
         Assert.Equal(2, Game.Find("CmdHolder").transform.childCount);
         Vector3 down = Game.Find("Down").transform.localPosition;
-        Drag("Down", false);
+        Game.Play("drop Down 10 10");
         Assert.Equal(down, Game.Find("Down").transform.localPosition);
-        Drag("Up", true);
+        Game.Play("drop Up CmdHolder");
         Assert.Equal(new[] { "Right", "Right", "Up" }, CmdHolder.commands);
         Assert.Equal(4, Game.Find("CmdPalette").transform.childCount);
 

@@ -2,7 +2,6 @@ using System.IO;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class StoryTests
@@ -95,9 +94,8 @@ public class StoryTests
         Game.Start(Game.Folder);
         Assert.Contains("window: Mining", Game.Play("click MiningIcon"));
         Assert.Contains("window: Home", Game.Play("click Home"));
-        Input.mousePosition = new Vector3(300, 200, 0);
-        Game.Find("MiningIcon").GetComponent<EventTrigger>().Raise(EventTriggerType.Drag);
-        Assert.Equal(300, Game.Find("MiningIcon").transform.position.x);
+        Game.Play("drop MiningIcon 300 200");
+        Assert.Equal(new Vector3(300, 200, 0), Game.Find("MiningIcon").transform.position);
         Assert.Empty(Engine.Errors);
     }
 

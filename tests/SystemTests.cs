@@ -105,6 +105,7 @@ public class SystemTests
 
         Assert.Contains("window: Home", Game.Play("key Space"));
         Assert.Equal("Idle", cam.CurrentState);
+        Assert.True(cam.transform.position == new Vector3(0, 0, -10));
         Assert.Equal("Still", back.CurrentState);
         Assert.Empty(Engine.Errors);
     }

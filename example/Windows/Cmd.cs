@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>Cmd: the mover and its finish on the level (child 0), the palette of command icons,
+    /// <summary>Cmd: the mover and its finish on the level (child 0), each with a coloured mark, the palette of command icons,
     /// the holder they are placed in, and OnBegin's Begin and Clear.</summary>
     static void Cmd()
     {
@@ -13,6 +13,12 @@ public static partial class Scenes
         CmdController mover = Obj("CmdMover", level.transform, "Cmd").AddComponent<CmdController>();
         mover.finish = Obj("CmdFinish", level.transform);
         mover.finish.transform.localPosition = new Vector3(0.2f, 0.1f, 0);
+        foreach (var (part, mark, color) in new[] { (mover.gameObject, "@", Color.green), (mover.finish, "F", Color.red) })
+        {
+            TextMesh sign = part.AddComponent<TextMesh>();
+            sign.text = mark;
+            sign.color = color;
+        }
         StartButton(window);
 
         GameObject palette = Obj("CmdPalette", window.transform);

@@ -1,6 +1,6 @@
 // Stand-in for GoogleMobileAds.Api.InterstitialAd: a full-screen ad for one ad unit. It loads at
-// once; showing it closes it at once, after which it must be loaded again. ShownCount counts the
-// shows of every interstitial, for the host and tests.
+// once; showing it prints a line, as the screen would show the ad, and closes it at once, after which
+// it must be loaded again. ShownCount counts the shows of every interstitial, for the host and tests.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -32,6 +32,7 @@ namespace GoogleMobileAds.Api
             if (!loaded)
                 return;
             ShownCount++;
+            Console.WriteLine("-- ad: an interstitial is shown --");
             loaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }

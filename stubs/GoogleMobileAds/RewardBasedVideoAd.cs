@@ -1,5 +1,5 @@
 // Stand-in for GoogleMobileAds.Api.RewardBasedVideoAd: the one rewarded video. A video loads at
-// once; showing it opens it, rewards it (amount: environment variable GAME_AD_REWARD, default 10)
+// once; showing it opens it (a line printed, as the screen would show it), rewards it (amount: environment variable GAME_AD_REWARD, default 10)
 // and closes it, after which it must be loaded again. ShownCount is for the host and tests.
 using System;
 using System.Globalization;
@@ -40,6 +40,7 @@ namespace GoogleMobileAds.Api
             if (!loaded)
                 return;
             ShownCount++;
+            Console.WriteLine("-- ad: a rewarded video is shown --");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             string setting = Environment.GetEnvironmentVariable("GAME_AD_REWARD");
             double amount = string.IsNullOrEmpty(setting) ? 10 : double.Parse(setting, CultureInfo.InvariantCulture);

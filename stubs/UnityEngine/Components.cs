@@ -130,6 +130,7 @@ namespace UnityEngine
         {
             public string name, trigger;
             public float exit;
+            public Vector3? position;
             public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         }
 
@@ -145,6 +146,9 @@ namespace UnityEngine
 
         /// <summary>Host side: the last state added moves on to the next after that many seconds.</summary>
         public Animator ExitAfter(float seconds) { states[states.Count - 1].exit = seconds; return this; }
+
+        /// <summary>Host side: the last state added is a clip that puts its object at that local position.</summary>
+        public Animator Holds(Vector3 position) { states[states.Count - 1].position = position; return this; }
 
         internal void Tick()
         {
@@ -169,6 +173,7 @@ namespace UnityEngine
                 foreach (var b in old.behaviours) Engine.Guard(() => b.OnStateExit(this, new AnimatorStateInfo(old.name), 0));
             current = next;
             enteredAt = Time.time;
+            if (next.position.HasValue) transform.localPosition = next.position.Value;
             foreach (var b in next.behaviours) Engine.Guard(() => b.OnStateEnter(this, new AnimatorStateInfo(next.name), 0));
         }
 
@@ -182,7 +187,7 @@ namespace UnityEngine
         internal protected override void CopyFrom(Component source, Engine.Cloner cloner)
         {
             foreach (State s in ((Animator)source).states)
-                states.Add(new State { name = s.name, trigger = s.trigger, exit = s.exit, behaviours = s.behaviours.Select(b => (StateMachineBehaviour)Activator.CreateInstance(b.GetType())).ToList() });
+                states.Add(new State { name = s.name, trigger = s.trigger, exit = s.exit, position = s.position, behaviours = s.behaviours.Select(b => (StateMachineBehaviour)Activator.CreateInstance(b.GetType())).ToList() });
         }
     }
 }
