@@ -56,9 +56,9 @@ public class BattleHackTests
         BattleHackContoller.instance = two;
         Game.Play(Clicks(200, Fleet));
         BattleHackContoller.instance = one;
-        Game.Play(Clicks(0, Fleet) + Clicks(100, 44));
+        Game.Play(Clicks(0, Fleet) + Clicks(100, 44) + "frames 1");
         Assert.Equal(("Hit", "Hit", "Miss", "Sea"), (State(144), State(244), State(133), State(132)));
-        Game.Play(Clicks(100, 100));
+        Game.Play(Clicks(100, 100) + "frames 1");
         Assert.Equal(("Miss", "Enemy Turn", "Your Turn"), (State(200), one.turnText.text, two.turnText.text));
 
         BattleHackContoller.instance = two;
@@ -67,7 +67,7 @@ public class BattleHackTests
         Game.Play("wait 21");
         Assert.Equal(("Your Turn", "Enemy Turn"), (one.turnText.text, two.turnText.text));
         BattleHackContoller.instance = one;
-        Game.Play(Clicks(100, Fleet.Where(n => n != 44).ToArray()));
+        Game.Play(Clicks(100, Fleet.Where(n => n != 44).ToArray()) + "frames 1");
         Assert.Equal(("You Win", "You Lose"), (one.turnText.text, two.turnText.text));
         Assert.Empty(Engine.Errors);
     }

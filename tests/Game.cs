@@ -26,6 +26,7 @@ public static class Game
         Folder = folder ?? NewFolder();
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Folder, "save"));
         Environment.SetEnvironmentVariable("GAME_CLOUD_DIR", Path.Combine(Folder, "cloud"));
+        Environment.SetEnvironmentVariable("GAME_ROOM_DIR", Path.Combine(Folder, "room"));
         Environment.SetEnvironmentVariable("GAME_PLAYER", "Neo");
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
         Environment.SetEnvironmentVariable("GAME_AD_REWARD", null);

@@ -1,7 +1,8 @@
 // The host side of the engine stand-in: what Unity's player does around the scripts. It keeps the
 // scene's objects, sends the messages in Unity's order (Awake, OnEnable, Start, FixedUpdate, Update,
 // OnDisable), runs coroutines and Invoke, clones for Instantiate, destroys at the end of the frame,
-// loads the registered scenes, and takes the host's input and contacts.
+// loads the registered scenes, and takes the host's input and contacts. Once a frame, before Update,
+// it raises BeforeUpdate, where the real-time stand-in hands on what came in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,6 +41,8 @@ namespace UnityEngine
         public static int CurrentScene { get; private set; } = -1;
         /// <summary>Raised just before a scene is left, so a host can show its last frame.</summary>
         public static event Action<int> SceneLeaving;
+        /// <summary>Raised once a frame before Update: the real-time stand-in's rooms read what came in.</summary>
+        public static event Action BeforeUpdate;
 
         // ---------- scenes ----------
         public static void RegisterScene(int index, Action build) => scenes[index] = build;
@@ -277,6 +280,7 @@ namespace UnityEngine
             foreach (var (a, b) in contacts.ToList()) Contact(a, b, true);
             contacts.Clear();
             RunStarts();
+            Guard(() => BeforeUpdate?.Invoke());
             foreach (MonoBehaviour mb in Running()) if (mb.started) Send(mb, "Update");
             ResumeCoroutines(false);
             foreach (Animator a in live.OfType<Animator>().ToList()) if (!a.destroyed) a.Tick();
