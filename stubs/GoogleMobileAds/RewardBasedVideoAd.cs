@@ -44,7 +44,7 @@ namespace GoogleMobileAds.Api
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             string setting = Environment.GetEnvironmentVariable("GAME_AD_REWARD");
             double amount = string.IsNullOrEmpty(setting) ? 10 : double.Parse(setting, CultureInfo.InvariantCulture);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = amount });
+            OnAdRewarded?.Invoke(this, new Reward { Amount = amount });
             // Unloaded before Closed, so a handler that reloads on close gets a fresh video.
             loaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);

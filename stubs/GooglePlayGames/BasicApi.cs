@@ -30,7 +30,6 @@ namespace GooglePlayGames.BasicApi
 
     public enum DataSource
     {
-        ReadCacheOrNetwork,
-        ReadNetworkOnly
+        ReadCacheOrNetwork
     }
 }

@@ -13,19 +13,14 @@ namespace GooglePlayGames.BasicApi.SavedGame
 {
     public enum ConflictResolutionStrategy
     {
-        UseLastKnownGood,
-        UseLongestPlaytime,
-        UseOriginal,
-        UseUnmerged
+        UseLastKnownGood
     }
 
     public enum SavedGameRequestStatus
     {
         Success,
-        TimeoutError,
         InternalError,
-        AuthenticationError,
-        BadInputError
+        AuthenticationError
     }
 
     public interface ISavedGameMetadata

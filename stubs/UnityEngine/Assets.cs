@@ -78,6 +78,5 @@ namespace UnityEngine
             return (Object[])result;
         }
 
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => (T[])FindObjectsOfTypeAll(typeof(T));
     }
 }

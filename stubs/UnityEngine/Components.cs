@@ -36,20 +36,12 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collision2D(Collider2D collider, Collider2D otherCollider)
-        {
-            this.collider = collider;
-            this.otherCollider = otherCollider;
-        }
-        public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
+        readonly Collider2D collider;
+        public Collision2D(Collider2D collider) => this.collider = collider;
         public GameObject gameObject => collider.gameObject;
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-    }
+    public class Renderer : Component { }
 
     public class SpriteRenderer : Renderer
     {
@@ -105,7 +97,7 @@ namespace UnityEngine
         public void Stop() => playing = false;
     }
 
-    public class StateMachineBehaviour : ScriptableObject
+    public class StateMachineBehaviour : Object
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }

@@ -285,7 +285,6 @@ namespace UnityEngine
             ResumeCoroutines(false);
             foreach (Animator a in live.OfType<Animator>().ToList()) if (!a.destroyed) a.Tick();
             RunInvokes();
-            foreach (MonoBehaviour mb in Running()) if (mb.started) Send(mb, "LateUpdate");
             ResumeCoroutines(true);
             foreach (Object o in toDestroy.ToList()) DestroyNow(o);
             toDestroy.Clear();
@@ -419,7 +418,7 @@ namespace UnityEngine
                 {
                     if (mb.destroyed || !mb.isActiveAndEnabled) continue;
                     if (trigger) Send(mb, "OnTriggerEnter2D", other);
-                    else Send(mb, "OnCollisionEnter2D", new Collision2D(other, self));
+                    else Send(mb, "OnCollisionEnter2D", new Collision2D(other));
                 }
         }
 
@@ -494,7 +493,7 @@ namespace UnityEngine
 
             public Object Map(Object o) => o != null && map.TryGetValue(o, out Object m) ? m : o;
 
-            /// <summary>Copies what Unity serializes: for scripts their public and [SerializeField] fields
+            /// <summary>Copies what Unity serializes: for scripts their public fields
             /// of serializable types; for the engine's own components every field.</summary>
             public void CopyFields(object from, object to)
             {
@@ -504,7 +503,7 @@ namespace UnityEngine
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         if (f.IsNotSerialized || f.IsInitOnly && !engineType) continue;
-                        if (!engineType && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) ) continue;
+                        if (!engineType && !f.IsPublic) continue;
                         if (!engineType && !Serializable(f.FieldType)) continue;
                         f.SetValue(to, Value(f.GetValue(from)));
                     }

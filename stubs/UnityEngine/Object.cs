@@ -1,5 +1,5 @@
 // Stand-in for Unity's object model: Object, GameObject, Component, Behaviour, MonoBehaviour,
-// Transform, ScriptableObject and the attributes the scripts carry. The host side (activation,
+// Transform and the attribute the scripts carry. The host side (activation,
 // messages, coroutines, cloning, deferred destruction) lives in Engine.cs.
 using System;
 using System.Collections;
@@ -27,7 +27,6 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, false, null, null);
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, null, false, position, rotation);
@@ -36,8 +35,6 @@ namespace UnityEngine
         /// <summary>Takes effect at the end of the frame; the object then compares equal to null.</summary>
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
     }
-
-    public class ScriptableObject : Object { }
 
     public sealed class GameObject : Object
     {
@@ -50,7 +47,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -95,8 +91,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T GetComponentInChildren<T>()
         {
             T own = GetComponent<T>();
@@ -121,9 +115,7 @@ namespace UnityEngine
         public override string name { get => owner.name; set => owner.name = value; }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
 
         /// <summary>Copies the state of a component of the same type into this new one, for Instantiate.</summary>
         internal protected virtual void CopyFrom(Component source, Engine.Cloner cloner) => cloner.CopyFields(source, this);
@@ -159,7 +151,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -171,7 +163,6 @@ namespace UnityEngine
         public Transform parent { get => parentValue; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 position
         {
@@ -188,7 +179,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -227,5 +217,4 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 }

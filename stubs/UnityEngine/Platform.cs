@@ -14,21 +14,19 @@ namespace UnityEngine
         public static float deltaTime { get; private set; } = 1 / 60f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; private set; }
-        public static int frameCount { get; private set; }
-        internal static void Reset() { time = 0; frameCount = 0; }
-        internal static void BeginFrame() { deltaTime = 1 / 60f; time += deltaTime; frameCount++; }
+        internal static void Reset() { time = 0; }
+        internal static void BeginFrame() { deltaTime = 1 / 60f; time += deltaTime; }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, UpArrow, DownArrow, LeftArrow, RightArrow, A, B, C, D, E, F }
+    public enum KeyCode { Return, Escape, Space }
 
     /// <summary>Input as the host gives it for the coming frame: touches, keys down, the mouse.</summary>
     public static class Input
@@ -47,13 +45,13 @@ namespace UnityEngine
         /// <summary>Host side: a touch that begins at this screen point (held until Release).</summary>
         public static void BeginTouch(float x, float y)
         {
-            current.Add(new Touch { fingerId = current.Count, position = new Vector2(x, y), phase = TouchPhase.Began });
+            current.Add(new Touch { position = new Vector2(x, y), phase = TouchPhase.Began });
             mousePosition = new Vector3(x, y, 0);
         }
         /// <summary>Host side: lifts every touch; they read Ended for one frame.</summary>
         public static void Release()
         {
-            for (int i = 0; i < current.Count; i++) current[i] = new Touch { fingerId = i, position = current[i].position, phase = TouchPhase.Ended };
+            for (int i = 0; i < current.Count; i++) current[i] = new Touch { position = current[i].position, phase = TouchPhase.Ended };
         }
         public static void PressKey(KeyCode key) => keysDown.Add(key);
         public static void PressMouse(int button = 0) => mouseDown[button] = true;
@@ -66,7 +64,7 @@ namespace UnityEngine
             Array.Clear(mouseDown, 0, 3);
             current.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
             for (int i = 0; i < current.Count; i++)
-                current[i] = new Touch { fingerId = i, position = current[i].position, phase = TouchPhase.Stationary };
+                current[i] = new Touch { position = current[i].position, phase = TouchPhase.Stationary };
         }
     }
 
@@ -76,7 +74,7 @@ namespace UnityEngine
         public static int height { get; set; } = 1080;
     }
 
-    public enum SystemLanguage { Afrikaans, Arabic, Chinese, English, French, German, Italian, Japanese, Russian, Spanish, Ukrainian, Unknown }
+    public enum SystemLanguage { English, Russian }
 
     /// <summary>Settings: GAME_DATA_DIR (persistentDataPath), GAME_LANGUAGE (systemLanguage).</summary>
     public static class Application
@@ -95,7 +93,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage =>
             Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE"), true, out SystemLanguage l) ? l : SystemLanguage.English;
 
-        public static bool isPlaying => true;
         public static void Quit() => Engine.QuitRequested = true;
     }
 

@@ -47,7 +47,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         /// <summary>Removes the listeners added at run time, as in Unity; the scene's stay.</summary>
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke()
@@ -61,8 +60,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
@@ -140,8 +137,7 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected,
-        Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
+        PointerDown, Drag, BeginDrag, EndDrag
     }
 
     public class BaseEventData { }
@@ -152,7 +148,7 @@ namespace UnityEngine.EventSystems
 
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
