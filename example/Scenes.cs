@@ -290,7 +290,7 @@ public static partial class Scenes
         return start;
     }
 
-    /// <summary>The minigame windows; each later issue adds its own in example/Windows.</summary>
+    /// <summary>The minigame windows, one file each in example/Windows.</summary>
     static void Windows()
     {
         CodeInv();
