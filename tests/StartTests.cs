@@ -36,4 +36,12 @@ public class StartTests
         Assert.True(Mission.MissionList[0].Passed);
         Assert.Contains("NTable", Mission.AvailableTasks);
     }
+
+    [Fact]
+    public void AnIconDroppedOnTheDesktopStaysWhereItWasDropped()
+    {
+        Game.Start();
+        Game.Play("drop InfoIcon 300 200");
+        Assert.Equal(new Vector3(300, 200, 0), Game.Find("InfoIcon").transform.position);
+    }
 }

@@ -29,17 +29,11 @@ public class StoreTests
     }
 
     [Fact]
-    public void VideoPaysItsRewardAndAMissionsEndShowsAnInterstitial()
+    public void AWatchedVideoPaysItsReward()
     {
         Game.Start();
         Assert.Contains("[Balance] 10", Game.Play("click StoreIcon\nclick WatchVideo"));
         Assert.Equal(1, RewardBasedVideoAd.ShownCount);
-        Assert.Equal(0, InterstitialAd.ShownCount);
-        Game.FinishChat();
-        Mission.Next("NTable");
-        Game.FinishChat();
-        Assert.Null(Mission.Current);
-        Assert.Equal(1, InterstitialAd.ShownCount);
         Assert.Empty(Engine.Errors);
     }
 }

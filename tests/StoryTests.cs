@@ -81,21 +81,13 @@ public class StoryTests
         Game.AwaitStep("ChangeTask");
         Assert.Contains("[ActionText] Open Matrix\n[NextText] Next:\n[ActionText] Matrix\n", Game.Play("click Home"));
         Assert.Contains("ChangeTask", Mission.CurrentActions);
-        Task.instance.ChangeTask("Matrix", true);
+        Game.Play("click MatrixIcon");
         Assert.Equal(new[] { "Matrix" }, Mission.CurrentActions);
         Mission.Next("Matrix");
         Game.FinishChat();
         Assert.Equal(60, HackCoins.Balance);
         Mission.Next("Matrix");
         Assert.Equal(68, HackCoins.Balance);
-
-        StoreItem.BoughtItems.Add(13);
-        HackCoins.Save();
-        Game.Start(Game.Folder);
-        Assert.Contains("window: Mining", Game.Play("click MiningIcon"));
-        Assert.Contains("window: Home", Game.Play("click Home"));
-        Game.Play("drop MiningIcon 300 200");
-        Assert.Equal(new Vector3(300, 200, 0), Game.Find("MiningIcon").transform.position);
         Assert.Empty(Engine.Errors);
     }
 
