@@ -258,6 +258,7 @@ public class CodeInvControl : MonoBehaviour
                 StartCoroutine(randomShoot(A.gameobject));
             });
             CodeInvUI.SetActive(true);
+            ResetHP();
         }
         
     }

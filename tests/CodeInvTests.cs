@@ -10,10 +10,11 @@ public class CodeInvTests
         Game.Start();
         StoreItem.BoughtItems.Add(6);
         Game.AwaitStep("CodeInv");
-        Game.Play("click CodeInvIcon\nclick CodeInvStart\nwait 4");
+        Assert.Contains("HP: 5", Game.Play("click CodeInvIcon\nclick CodeInvStart\nwait 8"));
         Assert.Equal(3, CodeInvControl.Enemy.SpawnedEnemies.Count);
         string hit = "\nhit CodeInvBullet(Clone) CodeInvShip";
-        string screen = Game.Play(string.Concat(Enumerable.Repeat(hit, 3)));
+        Assert.Contains("HP: 1", Game.Play(string.Concat(Enumerable.Repeat(hit, 4))));
+        string screen = Game.Play(hit);
         Assert.Contains("HP: 5", screen);
         Assert.False(Task.inGame);
         Assert.Contains("CodeInv", Mission.CurrentActions);
