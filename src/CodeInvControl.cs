@@ -207,20 +207,19 @@ public class CodeInvControl : MonoBehaviour
             
             if (HP <= 0)
             {
-                // OnEnable runs before pause is set, so it respawns enemies and starts their
-                // shooting while still unpaused.
+                // Pausing first keeps OnEnable from starting the new enemies' shooting.
+                pause = true;
                 OnEnable();
                 ResetHP();
-                pause = true;
             }
             if (Enemy.SpawnedEnemies.Count == 0)
             {
                 
                 // Clearing every enemy advances the mission for this object's tag.
                 Mission.Next(gameObject.tag);
+                pause = true;
                 OnEnable();
                 ResetHP();
-                pause = true;
             }
             HPIndicatior.text = string.Format("HP: {0}",HP);
         }

@@ -14,8 +14,9 @@ public class CodeInvTests
         Assert.Equal(3, CodeInvControl.Enemy.SpawnedEnemies.Count);
         string hit = "\nhit CodeInvBullet(Clone) CodeInvShip";
         Assert.Contains("HP: 1", Game.Play(string.Concat(Enumerable.Repeat(hit, 4))));
-        string screen = Game.Play(hit);
+        string screen = Game.Play(hit + "\nwait 6");
         Assert.Contains("HP: 5", screen);
+        Assert.Null(Game.Find("CodeInvBullet(Clone)"));
         Assert.False(Task.inGame);
         Assert.Contains("CodeInv", Mission.CurrentActions);
 
