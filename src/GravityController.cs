@@ -151,6 +151,7 @@ public class GravityController : MonoBehaviour
             gameObject.transform.localScale *= SizeMultiplier;
         }
         countUI.text = "0/" + CollectCount;
+        CollectedCurrent = 0;
         timeleft = TimeInSec;
     }
 

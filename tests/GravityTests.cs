@@ -30,10 +30,12 @@ public class GravityTests
     public void EscapePausesAndTheTimeRunningOutResets()
     {
         Game.Start();
+        Game.FinishChat();
         Task.instance.ChangeTask("Gravity", true);
-        Game.Play("frames 2\nclick GravityStart\nwait 1\nkey Escape");
+        Game.Play("frames 2\nclick GravityStart\nwait 1\nhit GravityPlayer Item(Clone)\nkey Escape");
         Assert.False(Task.inGame);
-        Game.Play("click GravityStart\nwait 1\nhit GravityPlayer Item(Clone)\nwait 45");
+        Assert.Contains("[GravityCount] 1/", Game.Play("click GravityStart\nwait 1\nhit GravityPlayer Item(Clone)"));
+        Game.Play("wait 45");
         Assert.False(Task.inGame);
         Assert.Null(Game.Find("GravityUI"));
         Assert.StartsWith("0/", Game.Find("GravityPlayer").GetComponent<GravityController>().countUI.text);
