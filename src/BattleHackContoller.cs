@@ -133,6 +133,7 @@ public class BattleHackContoller : MonoBehaviour {
         ingame = false;
         timer = false;
         progressBar.fillAmount = 1f;
+        ShowText(turntxt.Setships);
         if (Tiles != null && EnemyTiles != null)
         {
             Tiles.ForEach(A => Destroy(A.tile));

@@ -33,7 +33,7 @@ public class BattleHackTests
         Assert.Contains("You Win", Game.Play(Clicks(100, ships)));
         Assert.DoesNotContain("BattleHack", Mission.CurrentActions);
         Assert.Contains("window: BattleHack ==", Game.Play("wait 3"));
-        Game.Play("click BattleHackStart\nclick Tile(Clone) 1");
+        Assert.Contains("Set Ships", Game.Play("click BattleHackStart\nclick Tile(Clone) 1"));
         Assert.Equal(new[] { "Ship", "Sea" }, new[] { 1, 100 + ships[0] }.Select(State));
         Assert.Empty(Engine.Errors);
     }
