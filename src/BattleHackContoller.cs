@@ -133,6 +133,7 @@ public class BattleHackContoller : MonoBehaviour {
         ingame = false;
         timer = false;
         progressBar.fillAmount = 1f;
+        DestroyedTiles.Clear();
         ShowText(turntxt.Setships);
         if (Tiles != null && EnemyTiles != null)
         {

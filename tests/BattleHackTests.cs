@@ -22,19 +22,28 @@ public class BattleHackTests
         Assert.Equal(new[] { "Ship", "Sea", "Ship", "Sea" }, new[] { 4, 5, 6, 17 }.Select(State));
         Game.Play(Clicks(0, Fleet.Skip(5).ToArray()));
 
-        var tiles = (IList)typeof(BattleHackContoller).GetField("EnemyTiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BattleHackContoller.instance);
-        var ships = Enumerable.Range(1, 100).Where(n => (string)tiles[n - 1].GetType().GetField("type").GetValue(tiles[n - 1]) == "ship").ToArray();
+        int[] Cells(string type)
+        {
+            var tiles = (IList)typeof(BattleHackContoller).GetField("EnemyTiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BattleHackContoller.instance);
+            return Enumerable.Range(1, 100).Where(n => (string)tiles[n - 1].GetType().GetField("type").GetValue(tiles[n - 1]) == type).ToArray();
+        }
+        var ships = Cells("ship");
         Assert.Equal(20, ships.Length);
-        int miss = Enumerable.Range(1, 100).First(n => !ships.Contains(n));
-        Assert.Contains("Enemy Turn", Game.Play(Clicks(100, miss)));
+        Assert.Contains("Enemy Turn", Game.Play(Clicks(100, Cells("tile")[0])));
         Assert.Contains("Your Turn", Game.Play("wait 8"));
         Assert.Contains(Enumerable.Range(1, 100).Select(State), s => s == "Hit" || s == "Miss");
+        // The computer hits a ship of two or more cells and is still chasing it when the game ends;
+        // the next game (its fleet five rows lower) starts at Set Ships and the computer shoots at
+        // random.
+        Game.Play(Clicks(100, Cells("tile")[0]) + "wait 8");
 
         Assert.Contains("You Win", Game.Play(Clicks(100, ships)));
         Assert.DoesNotContain("BattleHack", Mission.CurrentActions);
         Assert.Contains("window: BattleHack ==", Game.Play("wait 3"));
-        Assert.Contains("Set Ships", Game.Play("click BattleHackStart\nclick Tile(Clone) 1"));
-        Assert.Equal(new[] { "Ship", "Sea" }, new[] { 1, 100 + ships[0] }.Select(State));
+        Assert.Contains("Set Ships", Game.Play("click BattleHackStart\nclick Tile(Clone) 51"));
+        Assert.Equal(new[] { "Ship", "Sea" }, new[] { 51, 100 + ships[0] }.Select(State));
+        Game.Play(Clicks(50, Fleet.Skip(1).ToArray()));
+        Assert.Contains("Your Turn", Game.Play(string.Concat(Cells("tile").Take(10).Select(n => Clicks(100, n) + "wait 4\n"))));
         Assert.Empty(Engine.Errors);
     }
 
