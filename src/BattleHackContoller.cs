@@ -278,7 +278,7 @@ public class BattleHackContoller : MonoBehaviour {
                 target.DestroyShip();
                 DestroyedTiles.Add(target);
                 // The ship counts as sunk when no hit cell still touches an intact ship cell; then
-                // every cell around it is marked as a miss and tracking resets.
+                // every untouched cell around it is marked as a miss and tracking resets.
                 bool finished = true;
                 DestroyedTiles.ForEach(A =>
                 {
@@ -288,7 +288,7 @@ public class BattleHackContoller : MonoBehaviour {
                 {
                     DestroyedTiles.ForEach(A =>
                     {
-                        GetNearTiles(A, Tiles, false).ForEach(J => J.DestroyTile());
+                        GetNearTiles(A, Tiles, false).Where(J => J.type == "tile").ToList().ForEach(J => J.DestroyTile());
                     });
                     DestroyedTiles.Clear();
                 }

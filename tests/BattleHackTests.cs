@@ -33,8 +33,8 @@ public class BattleHackTests
         Assert.Contains("Your Turn", Game.Play("wait 8"));
         Assert.Contains(Enumerable.Range(1, 100).Select(State), s => s == "Hit" || s == "Miss");
         // The computer hits a ship of two or more cells and is still chasing it when the game ends;
-        // the next game (its fleet five rows lower) starts at Set Ships and the computer shoots at
-        // random.
+        // the next game (its fleet five rows lower) starts at Set Ships, the computer shoots at
+        // random, and a ship it sinks keeps its hit cells.
         Game.Play(Clicks(100, Cells("tile")[0]) + "wait 8");
 
         Assert.Contains("You Win", Game.Play(Clicks(100, ships)));
@@ -44,6 +44,7 @@ public class BattleHackTests
         Assert.Equal(new[] { "Ship", "Sea" }, new[] { 51, 100 + ships[0] }.Select(State));
         Game.Play(Clicks(50, Fleet.Skip(1).ToArray()));
         Assert.Contains("Your Turn", Game.Play(string.Concat(Cells("tile").Take(10).Select(n => Clicks(100, n) + "wait 4\n"))));
+        Assert.DoesNotContain("Miss", Fleet.Select(n => State(n + 50)));
         Assert.Empty(Engine.Errors);
     }
 
