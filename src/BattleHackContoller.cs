@@ -444,7 +444,7 @@ public class BattleHackContoller : MonoBehaviour {
         {
             if (CurrentTurn == true)
             {
-                if (EnemyTiles.Exists(A => A.tile == tile) == true)
+                if (EnemyTiles.Exists(A => A.tile == tile && A.type == "tile") == true)
                 {
                     Tile tileinstance = EnemyTiles.Where(A => A.tile == tile).Single();
                     tileinstance.anim.SetTrigger("LoadingTile");

@@ -74,6 +74,8 @@ public class BattleHackTests
         BattleHackContoller.instance = two;
         Game.Play(Clicks(300, 1, 2, 3, 4));
         Assert.Equal(("Hit", "Hit", "Miss", "Your Turn"), (State(301), State(4), State(305), two.turnText.text));
+        Game.Play(Clicks(300, 1));
+        Assert.Equal(("Hit", "Your Turn"), (State(1), two.turnText.text));
         Game.Play("wait 21");
         Assert.Equal(("Your Turn", "Enemy Turn"), (one.turnText.text, two.turnText.text));
         BattleHackContoller.instance = one;
