@@ -126,6 +126,7 @@ public class Mission
             {
                 Parameters.RemoveAt(CurrentActions.IndexOf(tag));
                 CurrentActions.Remove(tag);
+                MissionStatusControl.UpdateData();
             }
             if (CurrentActions.Count == 0)
             {

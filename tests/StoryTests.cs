@@ -48,6 +48,7 @@ public class StoryTests
         Game.AwaitStep("Followeb");
         Game.Play("click MazeIcon\nclick MazeStart\ntap\nframes 3\nhit Player Finish");
         Assert.Equal(new[] { "Followeb" }, Mission.CurrentActions);
+        Assert.Contains("[CurrentText] Current:\n[ActionText] Followeb", Game.Play("frames 1"));
         Game.Play("click FollowebIcon\nclick FollowebStart\nframes 2");
         Assert.Equal(2, PlayerControllerZedris.length);
         Assert.Equal(-1.5f, PlayerControllerZedris.scrollSpeed);
