@@ -133,6 +133,8 @@ public class BattleHackContoller : MonoBehaviour {
         ingame = false;
         timer = false;
         progressBar.fillAmount = 1f;
+        DestroyedTiles.Clear();
+        ShowText(turntxt.Setships);
         if (Tiles != null && EnemyTiles != null)
         {
             Tiles.ForEach(A => Destroy(A.tile));
@@ -276,7 +278,7 @@ public class BattleHackContoller : MonoBehaviour {
                 target.DestroyShip();
                 DestroyedTiles.Add(target);
                 // The ship counts as sunk when no hit cell still touches an intact ship cell; then
-                // every cell around it is marked as a miss and tracking resets.
+                // every untouched cell around it is marked as a miss and tracking resets.
                 bool finished = true;
                 DestroyedTiles.ForEach(A =>
                 {
@@ -286,7 +288,7 @@ public class BattleHackContoller : MonoBehaviour {
                 {
                     DestroyedTiles.ForEach(A =>
                     {
-                        GetNearTiles(A, Tiles, false).ForEach(J => J.DestroyTile());
+                        GetNearTiles(A, Tiles, false).Where(J => J.type == "tile").ToList().ForEach(J => J.DestroyTile());
                     });
                     DestroyedTiles.Clear();
                 }
@@ -442,7 +444,7 @@ public class BattleHackContoller : MonoBehaviour {
         {
             if (CurrentTurn == true)
             {
-                if (EnemyTiles.Exists(A => A.tile == tile) == true)
+                if (EnemyTiles.Exists(A => A.tile == tile && A.type == "tile") == true)
                 {
                     Tile tileinstance = EnemyTiles.Where(A => A.tile == tile).Single();
                     tileinstance.anim.SetTrigger("LoadingTile");
