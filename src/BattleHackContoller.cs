@@ -111,14 +111,25 @@ public class BattleHackContoller : MonoBehaviour {
     private void Start()
     {
         instance = this;
-        MultiPButton.onClick.AddListener(() => { WaitingButton.gameObject.SetActive(true); room = PlayGamesPlatform.Instance.RealTime.CreateQuickGame(first =>
+        MultiPButton.onClick.AddListener(() =>
         {
+            WaitingButton.gameObject.SetActive(true);
+            room = PlayGamesPlatform.Instance.RealTime.CreateQuickGame(first =>
+            {
+                WaitingButton.gameObject.SetActive(false);
+                isMultiplayer = timer = true;
+                CurrentTurn = first;
+                ShowText(first ? turntxt.YourTurn : turntxt.EnemyTurn);
+            }, onDataReceived);
+        });
+        WaitingButton.onClick.AddListener(() =>
+        {
+            if (room != null)
+            {
+                room.LeaveRoom();
+            }
             WaitingButton.gameObject.SetActive(false);
-            isMultiplayer = timer = true;
-            CurrentTurn = first;
-            ShowText(first ? turntxt.YourTurn : turntxt.EnemyTurn);
-        }, onDataReceived); });
-        WaitingButton.onClick.AddListener(() => { room?.LeaveRoom(); WaitingButton.gameObject.SetActive(false); });
+        });
     }
 
     /// <summary>
