@@ -336,7 +336,8 @@ public class BattleHackContoller : MonoBehaviour {
                 }
             }
         }
-        ShowText(turntxt.YourTurn);
+        // After a hit the computer shoots again, so the turn is not handed back yet.
+        if (IsInvoking("AITurn") == false) ShowText(turntxt.YourTurn);
         CheckForEnd();
         return;
     }
@@ -433,20 +434,32 @@ public class BattleHackContoller : MonoBehaviour {
                     }
                     else
                     {
-                        List<Tile> PotentialTiles = new List<Tile>();
-                        LastTile.ForEach(A =>
+                        int length = LastTile.Count() + 1;
+                        while (LastTile.Count() < length)
                         {
-                            PotentialTiles.AddRange(GetNearTiles(A, EnemyTiles, true).ToList().Where(J => J.type != "ship"));
-                        });
-                        // Drops candidates touching a ship of another sequence number, so the
-                        // growing computer ship keeps the same gap from the fleet as the player's
-                        // ships do.
-                        PotentialTiles = PotentialTiles.Where(A => GetNearTiles(A, EnemyTiles, false).Exists(J => J.seqnum != currentsequenceEN && J.type == "ship") == false).ToList();  
-                        // Range with an empty PotentialTiles would give index 0 and throw; the
-                        // filtered list must keep at least one cell for this to hold.
-                        Tile D = PotentialTiles[UnityEngine.Random.Range(0, PotentialTiles.Count())];
-                        D.SpawnShipWithoutAnim(currentsequenceEN);
-                        LastTile.Add(D);
+                            List<Tile> PotentialTiles = new List<Tile>();
+                            LastTile.ForEach(A =>
+                            {
+                                PotentialTiles.AddRange(GetNearTiles(A, EnemyTiles, true).ToList().Where(J => J.type != "ship"));
+                            });
+                            // Drops candidates touching a ship of another sequence number, so the
+                            // growing computer ship keeps the same gap from the fleet as the player's
+                            // ships do.
+                            PotentialTiles = PotentialTiles.Where(A => GetNearTiles(A, EnemyTiles, false).Exists(J => J.seqnum != currentsequenceEN && J.type == "ship") == false).ToList();  
+                            // A ship boxed in by the fleet has no cell left to grow into; it is taken
+                            // up and laid again from a new seed, cell by cell, to its length.
+                            if (PotentialTiles.Count() == 0)
+                            {
+                                LastTile.ForEach(A => { A.type = "tile"; A.seqnum = 0; });
+                                LastTile.Clear();
+                                LastTile.Add(RandomEnemyTile());
+                                LastTile.First().SpawnShipWithoutAnim(currentsequenceEN);
+                                continue;
+                            }
+                            Tile D = PotentialTiles[UnityEngine.Random.Range(0, PotentialTiles.Count())];
+                            D.SpawnShipWithoutAnim(currentsequenceEN);
+                            LastTile.Add(D);
+                        }
                     }
                 }
             }
@@ -465,7 +478,8 @@ public class BattleHackContoller : MonoBehaviour {
         }
         else
         {
-            if (EnemyTiles.Exists(A => A.tile == tile) == true)
+            // While the computer's shot is pending it is not the player's turn.
+            if (EnemyTiles.Exists(A => A.tile == tile) == true && IsInvoking("AITurn") == false)
             {
                 Tile tileinstance = EnemyTiles.Where(A => A.tile == tile).Single();
                 if(PlayerTurn(tileinstance) == false)

@@ -12,6 +12,13 @@ public class BattleHackTests
     static string Clicks(int offset, params int[] tiles) => string.Concat(tiles.Select(n => "click Tile(Clone) " + (n + offset) + "\n"));
     static string State(int n) => Engine.Find("Tile(Clone)", n).GetComponent<Animator>().CurrentState;
 
+    // The computer's cells of that type, numbered 1..100.
+    static int[] Cells(string type)
+    {
+        var tiles = (IList)typeof(BattleHackContoller).GetField("EnemyTiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BattleHackContoller.instance);
+        return Enumerable.Range(1, 100).Where(n => (string)tiles[n - 1].GetType().GetField("type").GetValue(tiles[n - 1]) == type).ToArray();
+    }
+
     [Fact]
     public void TouchingCellRefusedAndAWinCompletesTheStepAndLeavesANewGame()
     {
@@ -22,14 +29,12 @@ public class BattleHackTests
         Assert.Equal(new[] { "Ship", "Sea", "Ship", "Sea" }, new[] { 4, 5, 6, 17 }.Select(State));
         Game.Play(Clicks(0, Fleet.Skip(5).ToArray()));
 
-        int[] Cells(string type)
-        {
-            var tiles = (IList)typeof(BattleHackContoller).GetField("EnemyTiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BattleHackContoller.instance);
-            return Enumerable.Range(1, 100).Where(n => (string)tiles[n - 1].GetType().GetField("type").GetValue(tiles[n - 1]) == type).ToArray();
-        }
         var ships = Cells("ship");
         Assert.Equal(20, ships.Length);
-        Assert.Contains("Enemy Turn", Game.Play(Clicks(100, Cells("tile")[0])));
+        // A click while the computer's shot is pending fires nothing.
+        var water = Cells("tile");
+        Assert.Contains("Enemy Turn", Game.Play(Clicks(100, water[0], water[1])));
+        Assert.Equal("Sea", State(100 + water[1]));
         Assert.Contains("Your Turn", Game.Play("wait 8"));
         Assert.Contains(Enumerable.Range(1, 100).Select(State), s => s == "Hit" || s == "Miss");
         // The computer hits a ship of two or more cells and is still chasing it when the game ends;
@@ -45,6 +50,22 @@ public class BattleHackTests
         Game.Play(Clicks(50, Fleet.Skip(1).ToArray()));
         Assert.Contains("Your Turn", Game.Play(string.Concat(Cells("tile").Take(10).Select(n => Clicks(100, n) + "wait 4\n"))));
         Assert.DoesNotContain("Miss", Fleet.Select(n => State(n + 50)));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheComputerLaysItsWholeFleetEvenWhenAShipIsBoxedIn()
+    {
+        Game.Start();
+        Random.InitState(13); // with this seed a computer ship is boxed in during the sixth game
+        Game.AwaitStep("BattleHack");
+        Game.Play("click BattleHackIcon");
+        for (int game = 0; game < 10; game++)
+        {
+            Game.Play("click BattleHackStart\n" + Clicks(0, Fleet));
+            Assert.Equal(20, Cells("ship").Length);
+            Game.Play("key Escape\nframes 1");
+        }
         Assert.Empty(Engine.Errors);
     }
 

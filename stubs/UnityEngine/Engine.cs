@@ -353,6 +353,8 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
 
+        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Exists(i => i.owner == owner && i.method == method);
+
         static void RunInvokes()
         {
             foreach (var i in invokes.ToList())

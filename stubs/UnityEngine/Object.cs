@@ -148,6 +148,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
+        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
