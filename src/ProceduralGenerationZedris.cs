@@ -228,7 +228,8 @@ public class ProceduralGenerationZedris : MonoBehaviour
                         if (A.positionX == StartBlock.positionX && A.positionY == StartBlock.positionY + 1)
                         {
                             StartBlock = A;
-                            StartBlock.blockObj.SetActive(false);
+                            // A walk that comes back onto the finish leaves it in place.
+                            if (StartBlock.blockObj.name != "Finish") StartBlock.blockObj.SetActive(false);
                             break;
                         }
                     }
@@ -266,7 +267,8 @@ public class ProceduralGenerationZedris : MonoBehaviour
                         if (A.positionX == StartBlock.positionX && A.positionY == StartBlock.positionY - 1)
                         {
                             StartBlock = A;
-                            StartBlock.blockObj.SetActive(false);
+                            // A walk that comes back onto the finish leaves it in place.
+                            if (StartBlock.blockObj.name != "Finish") StartBlock.blockObj.SetActive(false);
                             break;
                         }
                     }

@@ -23,6 +23,12 @@ public class FollowebTests
         Game.Play("drag 0 0\nclick FollowebStart\nwait 2.4");
         Assert.Null(Game.Find("Finish"));
         for (int i = 0; i < 60 && Game.Find("Finish") == null; i++) Game.Play("wait 0.5");
+        // The screen with the finish comes round every two screens, each time with the finish on it.
+        for (int i = 0; i < 40; i++)
+        {
+            Game.Play("wait 0.5");
+            Assert.NotNull(Game.Find("Finish"));
+        }
         Game.Play("hit Ship Finish");
         Assert.DoesNotContain("Followeb", Mission.CurrentActions);
         Assert.Empty(Engine.Errors);
