@@ -99,9 +99,8 @@ public class PlayerControllerZedris : MonoBehaviour
     {
         if (!pause)
         {
-            // Multiplying by deltaTime makes the speed depend on frame rate. At 60 fps, 1/60 times
-            // 50 comes to about 0.83 times speed.
-            rg.velocity = new Vector2(joystick.Horizontal * Time.deltaTime, joystick.Vertical * Time.deltaTime) * speed * 50;
+            // A velocity is already per second, so the ship moves at the same speed at any frame rate.
+            rg.velocity = new Vector2(joystick.Horizontal, joystick.Vertical) * speed;
         }
         else
         {
