@@ -28,7 +28,7 @@ public class ArcrackBallController : MonoBehaviour
         {
             bool explosive = false;
             // The explosion spawns only when the explosive-ball upgrade resolves and reports true.
-            if (StoreItem.GetPlugin<bool>("ArcrackExplosiveBall", ref explosive))
+            if (StoreItem.GetPlugin<bool>("ArcrackExplosiveBall", ref explosive) && explosive)
             {
                 GameObject boom = Instantiate(Explosion, transform.parent, false);
                 boom.transform.position = transform.position;

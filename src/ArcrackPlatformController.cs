@@ -20,8 +20,8 @@ public class ArcrackPlatformController : MonoBehaviour
     }
     float fireSpeed, platformSpeed, platformSize = 0.3f;
     int maxAmmount;
-    // Start is called before the first frame update
-    void Start()
+    // Awake runs before the first OnEnable, which already uses both bodies
+    void Awake()
     {
         rg = GetComponent<Rigidbody2D>();
         bRG = Ball.GetComponent<Rigidbody2D>();
