@@ -170,7 +170,7 @@ public class CodeInvControl : MonoBehaviour
         {
             Enemy.SpawnedEnemies.ForEach(A =>
             {
-                A.gameobject.transform.localPosition = new Vector2(Mathf.Cos(A.timeCounter += Time.deltaTime * A.FixedRandomSpeed), Mathf.Sin(A.timeCounter += Time.deltaTime * A.FixedRandomSpeed)) * A.FixedRandomRadius;
+                A.gameobject.transform.localPosition = new Vector2(Mathf.Cos(A.timeCounter += Time.deltaTime * A.FixedRandomSpeed), Mathf.Sin(A.timeCounter)) * A.FixedRandomRadius;
             });
             Enemy.SpawnedEnemies.ForEach(A =>
             {

@@ -23,6 +23,9 @@ public class PlayGames : MonoBehaviour
 
     private static PlayGames instance;
 
+    // The label as it was before a load began, put back by Error.
+    private string loadLastText;
+
     /// <summary>
     /// Packs both local save files into one blob: a 4-byte length of SaveData.dat, then its bytes,
     /// then all of CoinData.dat. Example: a 100-byte story file gives bytes 0-3 = 100, 4-103 story,
@@ -137,6 +140,7 @@ public class PlayGames : MonoBehaviour
     {
         LoadLast.interactable = false;
         Close.interactable = false;
+        loadLastText = LoadLastTxt.text;
         LocalizationManager.SetLocalizedText(LoadLastTxt, "Loading...");
         // Opening and reading are chained callbacks; buttons stay disabled until either the scene
         // reloads or Error re-enables them.
@@ -166,17 +170,16 @@ public class PlayGames : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the error for two seconds, then restores the previous label and re-enables the
-    /// buttons.
+    /// Shows the error for two seconds, then restores the label shown before the load and
+    /// re-enables the buttons.
     /// </summary>
     private IEnumerator Error(string error)
     {
-        string txt = LoadLastTxt.text;
         LoadLastTxt.text = "Error: " + error;
         yield return new WaitForSeconds(2f);
         LoadLast.interactable = true;
         Close.interactable = true;
-        LoadLastTxt.text = txt;
+        LoadLastTxt.text = loadLastText;
     }
 
     private IEnumerator SaveBtnMsg(string msg)
