@@ -85,7 +85,7 @@ public class GravityController : MonoBehaviour
         {
             // Fill is the remaining fraction of time, e.g. 5 seconds left of 20 gives 0.25. The
             // fill is clamped at 0, so this check triggers once time runs out.
-            timeUI.fillAmount = (float)1 / TimeInSec * (timeleft -= Time.fixedDeltaTime);
+            timeUI.fillAmount = 1f / TimeInSec * (timeleft -= Time.fixedDeltaTime);
             if (timeUI.fillAmount == 0)
             {
                 GravityUI.SetActive(false);

@@ -71,7 +71,7 @@ public class MainStoryController : MonoBehaviour
 				IEnumerable<XAttribute> xattributeslist = item.Attributes();
 				if (currentmission.MissionParts.Last() == EventTypes.text)
 				{
-					string[] messages = item.Value.Split(new string[1] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+					string[] messages = item.Value.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 					currentmission.StoryChatMsgs.Add(messages.ToList());
 				}
 				// An overlay with no matching child is not queued, yet its part still is.

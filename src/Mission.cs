@@ -34,7 +34,7 @@ public class Mission
 
     public static List<Mission> PassedMissions
     {
-        get { return MissionList.Where(A => { bool a = true; return A.Passed == a; }).ToList(); }
+        get { return MissionList.Where(A => A.Passed).ToList(); }
 
         set
         {

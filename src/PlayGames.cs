@@ -95,7 +95,7 @@ public class PlayGames : MonoBehaviour
                 }
                 SaveBtn.interactable = true;
                 // Unlocks when any bought item id is other than 8.
-                if (StoreItem.BoughtItems.Exists((int A) => A != 8)) UnlockAch("ACHIEVEMENT_ID");
+                if (StoreItem.BoughtItems.Exists(A => A != 8)) UnlockAch("ACHIEVEMENT_ID");
             }
         });
     }
