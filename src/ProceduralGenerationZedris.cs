@@ -318,9 +318,9 @@ public class ProceduralGenerationZedris : MonoBehaviour
             rb2d.velocity = new Vector2(PlayerControllerZedris.scrollSpeed, 0);
             // Once a screen has fully scrolled off, it jumps two widths (3.84) ahead and swaps its
             // start and end rows with its partner.
-            if (transform.transform.localPosition.x <= -1.92f)
+            if (transform.localPosition.x <= -1.92f)
             {
-                transform.localPosition = new Vector2(transform.transform.localPosition.x + 3.84f, 0);
+                transform.localPosition = new Vector2(transform.localPosition.x + 3.84f, 0);
                 SY = other.EY;
                 other.SY = EY;
                 PlayerControllerZedris.length--;

@@ -64,9 +64,9 @@ public class Scrolling : MonoBehaviour
             rb2d.velocity = new Vector2(GravityController.scrollspeed, 0);
         }
         // Wraps by 3.84, presumably twice 1.92, so two tiles alternate.
-        if (transform.transform.localPosition.x <= -1.92f)
+        if (transform.localPosition.x <= -1.92f)
         {
-            transform.localPosition = new Vector2(transform.transform.localPosition.x + 3.84f, 0);
+            transform.localPosition = new Vector2(transform.localPosition.x + 3.84f, 0);
             RegenerateObstacles();
         }
     }
