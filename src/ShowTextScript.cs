@@ -107,8 +107,6 @@ public class ShowTextScript : MonoBehaviour
         Enabled = true;
     }
 
-    static Action<KeyValuePair<Text, string>> adp;
-
     GameObject currentoverlay;
     private void OnDisable()
     {
